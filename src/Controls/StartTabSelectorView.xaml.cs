@@ -1,0 +1,73 @@
+using System.Diagnostics.CodeAnalysis;
+using BrasaNix.Navigation;
+using BrasaNix.Resources.Translations;
+
+namespace BrasaNix.Controls;
+
+[XamlCompilation(XamlCompilationOptions.Compile)]
+public partial class StartTabSelectorView
+{
+    /// <summary>
+    /// The saved value is the chosen section's Route.
+    /// </summary>
+    static readonly string PreferenceKey = Constants.Preferences.StartTabRoute;
+
+    public static readonly BindableProperty SelectedProperty = BindableProperty.Create(nameof(Selected), typeof(ShellSection), typeof(StartTabSelectorView), null, BindingMode.OneWay, propertyChanged: OnSelectedPropertyChanged);
+
+    public StartTabSelectorView()
+    {
+        InitializeComponent();
+        PopulatePicker();
+    }
+
+    static void OnSelectedPropertyChanged(BindableObject bindable, object? oldValue, object? newValue)
+    {
+        // The first assignment from the initial restore has a null old value and is not saved, so
+        // only later user picks are written to preferences.
+        if (oldValue is null || oldValue.Equals(newValue))
+            return;
+
+        if (newValue is ShellSection section)
+            Preferences.Set(PreferenceKey, section.Route);
+    }
+
+    public ShellSection Selected
+    {
+        get => (ShellSection)GetValue(SelectedProperty);
+        set => SetValue(SelectedProperty, value);
+    }
+
+    void PopulatePicker()
+    {
+        try
+        {
+            if (Application.Current?.MainPage is AppShell appShell &&
+                appShell.CurrentItem is TabBar tabBar &&
+                tabBar.Items.Any())
+            {
+                // The facts and more tabs are left out of the choices; the picker's SelectedItem
+                // binding reads and writes Selected.
+                picker.ItemsSource = new List<ShellSection>(tabBar.Items.Where(x => x.Route != Constants.Routes.FactsTab && x.Route != Constants.Routes.MoreTab).Select(x => x));
+
+                var startTabRoute = Preferences.Get(PreferenceKey, null);
+
+                if (startTabRoute is not null)
+                {
+                    // A stored route that matches no tab leaves Selected null.
+                    Selected = tabBar.Items.FirstOrDefault(x => x.Route == startTabRoute);
+                }
+                else
+                {
+                    // With no saved route the first tab is shown, even when that is one of the
+                    // excluded tabs.
+                    Selected = tabBar.Items.FirstOrDefault();
+                }
+            }
+        }
+        catch (Exception)
+        {
+
+        }
+
+    }
+}

@@ -1,0 +1,10 @@
+namespace BrasaNix.Models
+{
+	public class MyPosition
+	{
+		/// <summary>
+		/// Defaults to the localized resource string read at construction.
+		/// </summary>
+		public string Title { get; set; } = Resources.Translations.AppResources.search_my_position;
+	}
+}

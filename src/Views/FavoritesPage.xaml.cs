@@ -1,0 +1,35 @@
+using BrasaNix.ViewModels;
+
+namespace BrasaNix.Views;
+
+public partial class FavoritesPage : BaseContentPage
+{
+    public FavoritesPage()
+    {
+        InitializeComponent();
+
+        Shell.SetNavBarIsVisible(this, false);
+        sortOrderPicker.IsVisible = false;
+    }
+
+    protected override void OnBindingContextChanged()
+    {
+        base.OnBindingContextChanged();
+
+        _ = BindingContext as FavoritesPageModel;
+    }
+
+    private void OnButtonClicked(object sender, EventArgs e)
+    {
+        sortOrderPicker.IsVisible = true;
+        // Focus makes the just-shown picker open its choice list, so one tap both reveals and
+        // opens it.
+        sortOrderPicker.Focus();
+    }
+
+    private void OnPickerChange(object sender, EventArgs e)
+    {
+        // Hide the picker again once a sort order is chosen.
+        sortOrderPicker.IsVisible = false;
+    }
+}
