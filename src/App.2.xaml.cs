@@ -1,7 +1,5 @@
 using BrasaNix.Converters;
-using BrasaNix.Database;
 using BrasaNix.Messages;
-using BrasaNix.Persistence;
 using CommunityToolkit.Mvvm.Messaging;
 using Microsoft.Maui.Controls.Shapes;
 
@@ -9,18 +7,6 @@ namespace BrasaNix;
 
 public partial class App : Application, IRecipient<ChangedLanguageMessage>
 {
-    protected override Window CreateWindow(IActivationState? activationState)
-    {
-        Window window = new(new AppShell());
-
-        return window;
-    }
-
-    public void Receive(ChangedLanguageMessage message)
-    {
-        ManageLanguageSettings.SetCultureInfo(message.NewLanguage);
-    }
-
     /// <summary>
     /// Keys are added in order because later styles read earlier entries through resources[...].
     /// Each colour and base style must be added before anything that looks it up.

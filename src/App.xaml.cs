@@ -31,11 +31,6 @@ namespace BrasaNix
             // Must run before ConfigureForFirstLaunch, which navigates through Shell.Current.
             SetUIBasedOnConnectivity();
 
-            if (Microsoft.Maui.ApplicationModel.VersionTracking.IsFirstLaunchEver)
-            {
-                ConfigureForFirstLaunch();
-            }
-
             ConfigureListeners();
 
             CheckLastFetch();
@@ -91,10 +86,7 @@ namespace BrasaNix
             // Cant clear data and have no internet.
             if (ConnectivityHelper.HasInternetAccess())
             {
-                // Save cache. Clear from db, then fetch new content and save in cache.
-
-                ClearData();
-
+                // Fetch new content; each list replaces its stored one once it has arrived.
                 FetchFacts();
             }
         }
@@ -145,23 +137,20 @@ namespace BrasaNix
             //If we receive data from the server
             var databaseService = ViewModelLocator.Resolve<IDatabaseService>();
 
+            // A failed fetch gives an empty list and keeps the stored content.
+            if (collection.Count == 0)
+            {
+                return;
+            }
+
+            databaseService.RemoveAll<T>();
+
             foreach (var doc in collection)
             {
                 databaseService.Add(doc);
             }
         }
 
-        private void ClearData()
-        {
-            var databaseService = ViewModelLocator.Resolve<IDatabaseService>();
-
-            databaseService.RemoveAll<ActivityExplanationItemModel>();
-            databaseService.RemoveAll<RiskLevelExplanationModel>();
-            databaseService.RemoveAll<FAQModel>();
-            databaseService.RemoveAll<DidYouKnowModel>();
-            databaseService.RemoveAll<MovieModel>();
-            databaseService.RemoveAll<HowItsDoneModel>();
-        }
         #endregion
 
         private void ConfigureForFirstLaunch()
@@ -187,6 +176,13 @@ namespace BrasaNix
 
         protected override void OnStart()
         {
+            // Shell.Current exists only once the window shows the shell, so the first-launch
+            // navigation runs here rather than in the constructor.
+            if (Microsoft.Maui.ApplicationModel.VersionTracking.IsFirstLaunchEver)
+            {
+                ConfigureForFirstLaunch();
+            }
+
             Microsoft.Maui.ApplicationModel.VersionTracking.Track();
         }
 

@@ -15,6 +15,16 @@ public partial class SmallNumberedFlameView : ContentView
         }
     }
 
+    /// <summary>
+    /// Shows a small cloud on the flame (set per hour by the hourly graph); hidden by default.
+    /// </summary>
+    public static readonly BindableProperty ShowCloudProperty = BindableProperty.Create(nameof(ShowCloud), typeof(bool), typeof(SmallNumberedFlameView), false);
+    public bool ShowCloud
+    {
+        get => (bool)GetValue(ShowCloudProperty);
+        set => SetValue(ShowCloudProperty, value);
+    }
+
     public SmallNumberedFlameView()
     {
         InitializeComponent();

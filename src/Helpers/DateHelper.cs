@@ -14,15 +14,14 @@ namespace BrasaNix.Helpers
         public static string GetHourlyForecastDateString(string dateString)
         {
             var date = DateTime.ParseExact(dateString, "yyyy-MM-dd'T'HH:mm:ss", CultureInfo.InvariantCulture);
-            // The day and month names come from CurrentCulture here, while the methods below use
-            // CurrentUICulture.
-            return $"{date:dddd} {date:dd} {date:MMMM} {AppResources.clock} {date:HH}";
+            // Day and month names follow the UI language, like the methods below.
+            return $"{date.ToString("dddd dd MMMM", CultureInfo.CurrentUICulture)} {AppResources.clock} {date:HH}";
         }
 
         public static string GetDailyForecastDateString(string dateString)
         {
             var date = DateTime.ParseExact(dateString, "yyyy-MM-dd'T'HH:mm:ss", CultureInfo.InvariantCulture);
-            return $"{date:dddd} {date:dd} {date:MMMM}";
+            return date.ToString("dddd dd MMMM", CultureInfo.CurrentUICulture);
         }
 
         public static string GetHourlyTitleDate(string str)

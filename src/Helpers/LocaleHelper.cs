@@ -27,7 +27,7 @@ public static class LocaleHelper
     /// strips the genitive s from names that already end in a vowel or s, e.g. "Skåne County"
     /// becomes "Skånes län" and then "Skåne län".
     /// </summary>
-    public static string GetTranslatedCounty(string county)
+    public static string GetTranslatedCounty(this string county)
     {
         var translatedCounty = !CurrentLanguageIsSwedish() ? county.Replace("s län", " county").Replace("län", "county") : county.Replace(" county", "s län").Replace(" County", "s län");
         return translatedCounty.Replace("Blekinges", "Blekinge").Replace("Kalmars", "Kalmar").Replace("Skånes", "Skåne").Replace("Uppsalas", "Uppsala").Replace("Örebros", "Örebro");

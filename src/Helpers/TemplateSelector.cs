@@ -1,4 +1,3 @@
-using BrasaNix.Views.CollectionViewItems;
 using Microsoft.Maui.Controls;
 
 namespace BrasaNix.Helpers

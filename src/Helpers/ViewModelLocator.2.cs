@@ -3,7 +3,7 @@ using System.Reflection;
 
 namespace BrasaNix.Helpers;
 
-public static class ViewModelLocator
+public static partial class ViewModelLocator
 {
     private static readonly AppContainer Container;
     public static readonly BindableProperty AutoWireViewModelProperty =

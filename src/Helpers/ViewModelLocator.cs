@@ -1,5 +1,6 @@
 using BrasaNix.Services;
 using Autofac;
+using IContainer = Autofac.IContainer;
 using BrasaNix.ViewModels;
 
 namespace BrasaNix.Helpers;
@@ -8,24 +9,9 @@ namespace BrasaNix.Helpers;
 /// Service locator for views: pages opt in through the attached AutoWireViewModel property and get
 /// their binding context from the Autofac container.
 /// </summary>
-public static class ViewModelLocator
+public static partial class ViewModelLocator
 {
     private static IContainer? _container;
-
-    public static readonly BindableProperty AutoWireViewModelProperty =
-        BindableProperty.CreateAttached ("AutoWireViewModel", 
-                                         typeof (bool), typeof (ViewModelLocator), 
-                                         default (bool), propertyChanged: OnAutoWireViewModel);
-
-    public static bool GetAutoWireViewModel(BindableObject bindable)
-    {
-        return (bool)bindable.GetValue (AutoWireViewModelProperty);
-    }
-
-    public static void SetAutoWireViewModel (BindableObject bindable, bool value)
-    {
-        bindable.SetValue (AutoWireViewModelProperty, value);
-    }
 
     /// <summary>
     /// Must run before any page with AutoWireViewModel is created or Resolve is called; both
@@ -34,11 +20,6 @@ public static class ViewModelLocator
     public static void SetupServiceLocator (IContainer container)
     {
         _container = container;
-    }
-
-    public static T Resolve<T> () where T : notnull
-    {
-        return _container!.Resolve<T> ();
     }
 
     private static void OnAutoWireViewModel (BindableObject bindable, object oldValue, object newValue)
@@ -61,22 +42,6 @@ public static class ViewModelLocator
             var viewModel = _container!.Resolve (viewModelType);
             if (viewModel != null)
             {
-                // Registers the Shell route for the main or map forecast page when one of the
-                // listed view models is resolved; the first matching case wins.
-                switch (true)
-                {
-                    case bool _ when string.Compare (viewModelName, "BrasaNix.ViewModels.MainPageViewModel", StringComparison.CurrentCulture) == 0 ||
-                                     string.Compare (viewModelName, "BrasaNix.ViewModels.FirstInSwedenViewModel", StringComparison.CurrentCulture) == 0 ||
-                                     string.Compare (viewModelName, "BrasaNix.ViewModels.FirstTimesInSwedenViewModel", StringComparison.CurrentCulture) == 0:
-                    Routing.RegisterRoute(Constants.Routes.MainPage, typeof (Views.MainPage));
-                    break;
-                    case bool _ when string.Compare (viewModelName, "BrasaNix.ViewModels.MapForecastPageViewModel", StringComparison.CurrentCulture) == 0 ||
-                                     string.Compare (viewModelName, "BrasaNix.ViewModels.FirstInSwedenViewModel", StringComparison.CurrentCulture) == 0 ||
-                                     string.Compare (viewModelName, "BrasaNix.ViewModels.FirstTimesInSwedenViewModel", StringComparison.CurrentCulture) == 0:
-                        Routing.RegisterRoute(Constants.Routes.MapForecast, typeof (Views.MapForecastPage));
-                        break;
-                }
-
                 view.BindingContext = viewModel;
             }
         }

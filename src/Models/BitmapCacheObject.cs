@@ -2,7 +2,6 @@ using System;
 
 using Realms;
 
-using BrasaNix.Interfaces;
 
 namespace BrasaNix.Models
 {

@@ -1,4 +1,3 @@
-using BrasaNix.Interfaces;
 
 using System;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using Realms;
 
-using BrasaNix.Interfaces;
 
 using Newtonsoft.Json;
 

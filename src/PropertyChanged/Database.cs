@@ -14,9 +14,10 @@ namespace PropertyChanged
 internal class RealmModuleInitializer
 {
     /// <summary>
-    /// Preserve keeps this method from being trimmed away by the linker.
+    /// Preserve keeps this method from being trimmed away by the linker; it runs when the assembly loads.
     /// </summary>
     [Realms.Preserve]
+    [System.Runtime.CompilerServices.ModuleInitializer]
     public static void Initialize()
     {
         // Only the types listed here are in the default Realm schema; a new RealmObject model must

@@ -1,4 +1,3 @@
-using BrasaNix.Views.Components;
 using Controls.UserDialogs.Maui;
 using Mopups.Pages;
 using Mopups.Services;

@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using BrasaNix.Views.Components;
 using CommunityToolkit.Maui.Views;
 using Microsoft.Maui.ApplicationModel;
 using Mopups.Services;

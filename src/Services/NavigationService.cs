@@ -29,6 +29,14 @@ namespace BrasaNix.Services
         }
 
         /// <summary>
+        /// Closes the popup on top of the popup stack.
+        /// </summary>
+        public async Task PopPopupAsync()
+        {
+            await Mopups.Services.MopupService.Instance.PopAsync();
+        }
+
+        /// <summary>
         /// InvokeOnMainThreadAsync is awaited, so the caller resumes only after the modal push
         /// completes.
         /// </summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
-using BrasaNix.Enums;
 using BrasaNix.Helpers;
 using BrasaNix.Models;
 using BrasaNix.Models.Enums;

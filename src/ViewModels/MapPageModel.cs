@@ -6,6 +6,7 @@ using BrasaNix.Models.Enums;
 using BrasaNix.Resources.Translations;
 using BrasaNix.Services;
 using Maui.GoogleMaps;
+using Map = Maui.GoogleMaps.Map;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
 

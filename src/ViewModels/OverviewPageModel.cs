@@ -61,6 +61,8 @@ public class OverviewPageModel : BaseViewModel, IRecipient<ChangedLanguageMessag
 
         ConfigureListeners();
         ConfigureLearnMoreItems();
+        // Renews the holiday notifications once per start.
+        FetchLocalNotifications();
     }
 
     /// <summary>
@@ -346,9 +348,9 @@ public class OverviewPageModel : BaseViewModel, IRecipient<ChangedLanguageMessag
                     if (index == 0)
                     {
                         // Both date labels come from the first period only. The range differs only
-                        // by the isSelectedLocation flag.
-                        ShortDate = DateHelper.GetShortDateString(riskForecast.Forecast.Date, true, isSelectedLocation: false);
-                        ShortPeriodDate = $"{DateHelper.GetShortDateString(riskForecast.Forecast.Date, true, isSelectedLocation: false)} - {DateHelper.GetShortDateString(riskForecast.Forecast.Date, true, isSelectedLocation: true)}";
+                        // by the addOneDay flag.
+                        ShortDate = DateHelper.GetShortDateString(riskForecast.Forecast.Date, true, addOneDay: false);
+                        ShortPeriodDate = $"{DateHelper.GetShortDateString(riskForecast.Forecast.Date, true, addOneDay: false)} - {DateHelper.GetShortDateString(riskForecast.Forecast.Date, true, addOneDay: true)}";
                     }
 
                     // Keeps at most five periods, indices 0 to 4. With eight returned, the sixth

@@ -1,6 +1,5 @@
 using BrasaNix.Controls;
 using BrasaNix.Models.Enums;
-using BrasaNix.ViewModels.Facts;
 using Microsoft.Maui.Layouts;
 namespace BrasaNix.Views;
 

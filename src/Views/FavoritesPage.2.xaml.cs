@@ -4,7 +4,6 @@ using BrasaNix.Resources.Translations;
 using Mopups.Interfaces;
 using Mopups.Services;
 using AppEventToCommandBehavior = BrasaNix.Behaviors.EventToCommandBehavior;
-using ToolkitEventToCommandBehavior = CommunityToolkit.Maui.Behaviors.EventToCommandBehavior;
 using iOSSpecific = Microsoft.Maui.Controls.PlatformConfiguration.iOSSpecific;
 
 namespace BrasaNix.Views;
@@ -12,12 +11,9 @@ namespace BrasaNix.Views;
 [XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class FavoritesPage : BaseContentPage
 {
-	public FavoritesPage()
-	{
-        
-        InitializeComponent();
-
-    }
+    private FavoritesPage ThisPage;
+    private Picker sortOrderPicker;
+    private Button sortOrderPickerButton;
 
     private void InitializeComponent()
     {
@@ -109,10 +105,10 @@ public partial class FavoritesPage : BaseContentPage
         picker.TitleColor = FindResource<Color>("TextGray");
         picker.SelectedIndexChanged += OnPickerChange;
 
-        var sortOrderChangedBehavior = new ToolkitEventToCommandBehavior();
-        sortOrderChangedBehavior.SetBinding(ToolkitEventToCommandBehavior.CommandProperty, new Binding("OnSortOrderChangedCommand"));
-        sortOrderChangedBehavior.SetBinding(ToolkitEventToCommandBehavior.CommandParameterProperty, new Binding("SelectedItem", source: picker));
-        sortOrderChangedBehavior.SetValue(ToolkitEventToCommandBehavior.EventNameProperty, "SelectedIndexChanged");
+        var sortOrderChangedBehavior = new AppEventToCommandBehavior();
+        sortOrderChangedBehavior.SetBinding(AppEventToCommandBehavior.CommandProperty, new Binding("OnSortOrderChangedCommand"));
+        sortOrderChangedBehavior.SetBinding(AppEventToCommandBehavior.CommandParameterProperty, new Binding("SelectedItem", source: picker));
+        sortOrderChangedBehavior.SetValue(AppEventToCommandBehavior.EventNameProperty, "SelectedIndexChanged");
         picker.Behaviors.Add(sortOrderChangedBehavior);
         sortGrid.Children.Add(picker);
 
@@ -144,7 +140,7 @@ public partial class FavoritesPage : BaseContentPage
         headerLayout.Children.Add(sortGrid);
         favoritesView.Header = headerLayout;
 
-        favoritesView.ItemTemplate = new DataTemplate(LoadDataTemplate);
+        favoritesView.ItemTemplate = FavoriteItemTemplate;
         rootGrid.Children.Add(favoritesView);
 
         Content = rootGrid;
@@ -158,19 +154,5 @@ public partial class FavoritesPage : BaseContentPage
         }
 
         return (T)Application.Current!.Resources[key];
-    }
-
-    private void OnButtonClicked(object sender, EventArgs e)
-    {
-#if IOS
-        sortOrderPicker.Focus();
-#else
-        sortOrderPickerButton.Focus();
-#endif
-    }
-
-    public void OnPickerChange(object sender, EventArgs e)
-    {
-        sortOrderPickerButton.BackgroundColor = Colors.Transparent;
     }
 }

@@ -1,4 +1,4 @@
-using CommunityToolkit.Maui.Converters;
+using BrasaNix.Converters;
 using Microsoft.Maui.Controls;
 using BrasaNix.Controls;
 using BrasaNix.Resources.Translations;
@@ -7,18 +7,6 @@ namespace BrasaNix.Views;
 
 public partial class FavoritesPage : BaseContentPage
 {
-	#region —- Constructor —-
-
-	public FavoritesPage()
-	{
-		// Assigned before InitializeComponent because the property is get-only and raises no
-		// change notification, so XAML that binds to it while loading must find it already set.
-		FavoriteItemTemplate = new DataTemplate(CreateFavoriteItemView);
-		InitializeComponent();
-	}
-
-	#endregion
-
 	#region -- Public properties --
 
 	public DataTemplate FavoriteItemTemplate { get; }
@@ -163,7 +151,7 @@ public partial class FavoritesPage : BaseContentPage
 		unstarButton.SetBinding(Button.CommandParameterProperty, new Binding("."));
 		// Both star buttons call the same command and have opposite visibility bindings on IsStar,
 		// so exactly one of them is shown at a time.
-		unstarButton.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsStar", converter: new InvertedBoolConverter()));
+		unstarButton.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsStar", converter: new InverseBoolConverter()));
 		SemanticProperties.SetDescription(unstarButton, AppResources.favorite_deactivate);
 		starStack.Children.Add(unstarButton);
 

@@ -6,6 +6,8 @@ public partial class FavoritesPage : BaseContentPage
 {
     public FavoritesPage()
     {
+        // Assigned before InitializeComponent, which hands it to the list.
+        FavoriteItemTemplate = new DataTemplate(CreateFavoriteItemView);
         InitializeComponent();
 
         Shell.SetNavBarIsVisible(this, false);

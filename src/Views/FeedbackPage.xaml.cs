@@ -1,4 +1,3 @@
-using BrasaNix.Const;
 using BrasaNix.ViewModels;
 
 namespace BrasaNix.Views;

@@ -5,8 +5,12 @@ namespace BrasaNix.Views
 {
 	public partial class FireProhibitionPage : global::BrasaNix.BaseContentPage
 	{
+		private object LoadStatusExplanationTemplate() => new eb { parentValues = new object[] { this } }.LoadDataTemplate();
+
 		private sealed partial class eb
 		{
+			internal object[] parentValues;
+
 			internal object LoadDataTemplate()
 			{
 				var topWrapper = new StackLayout
@@ -38,7 +42,7 @@ namespace BrasaNix.Views
 					Margin = new Thickness(0, 10, 0, 0)
 				};
 				Grid.SetColumn(titleLabel, 1);
-				titleLabel.SetBinding(SemanticProperties.DescriptionProperty, new Binding("FireProhibition.Title",
+				titleLabel.SetBinding(SemanticProperties.DescriptionProperty, new Binding("Title",
 					converter: (IValueConverter)FindResource("AutomationPropertyNameConverter")));
 				SemanticProperties.SetHeadingLevel(titleLabel, SemanticHeadingLevel.Level3);
 				titleLabel.Style = (Style)FindResource("Gray_Poppins_16");

@@ -11,6 +11,8 @@ namespace BrasaNix.Views;
 
 public partial class ForecastExplanationPopupPage
 {
+	private ForecastExplanationPopupPage ThisPage;
+
 	/// <summary>
 	/// Builds the popup in code; static resources resolve from page resources first, then
 	/// application resources, throwing if neither has the key.

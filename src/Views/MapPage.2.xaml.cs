@@ -14,15 +14,6 @@ namespace BrasaNix.Views
     {
         private MapPage ThisPage;
 
-        /// <summary>
-        /// The layout is built in code rather than XAML, so the private InitializeComponent below
-        /// replaces the generated one.
-        /// </summary>
-        public MapPage()
-        {
-            InitializeComponent();
-        }
-
         private void InitializeComponent()
         {
             INameScope nameScope = NameScope.GetNameScope(this) ?? new NameScope();

@@ -4,10 +4,8 @@ using BrasaNix.Helpers;
 using BrasaNix.Models.Enums;
 using BrasaNix.Resources.Translations;
 using BrasaNix.ViewModels;
-using BrasaNix.Views.Modals;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
-using static BrasaNix.Helpers.Constants;
 
 namespace BrasaNix.Views;
 

@@ -17,7 +17,7 @@ public class Translate : IMarkupExtension
         // UI culture.
         if (DeviceInfo.Current.Platform == DevicePlatform.Android || DeviceInfo.Current.Platform == DevicePlatform.iOS)
         {
-            ci = CultureInfo.CurrentCulture;
+            ci = CultureInfo.CurrentUICulture;
         }
     }
 

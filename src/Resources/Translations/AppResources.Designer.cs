@@ -2188,5 +2188,17 @@ namespace BrasaNix.Resources.Translations {
                 return ResourceManager.GetString("what_is_the_meaning", resourceCulture);
             }
         }
+        
+        public static string by_graph_header {
+            get {
+                return ResourceManager.GetString("by_graph_header", resourceCulture);
+            }
+        }
+        
+        public static string hourly_forecast_risk_title {
+            get {
+                return ResourceManager.GetString("hourly_forecast_risk_title", resourceCulture);
+            }
+        }
     }
 }

@@ -1,0 +1,9 @@
+namespace BrasaNix.Views;
+
+public partial class ActivityExplanationDetailsPage : BaseContentPage
+{
+    public ActivityExplanationDetailsPage()
+    {
+        InitializeComponent();
+    }
+}

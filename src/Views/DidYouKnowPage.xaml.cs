@@ -1,0 +1,9 @@
+namespace BrasaNix.Views;
+
+public partial class DidYouKnowPage : BaseContentPage
+{
+    public DidYouKnowPage()
+    {
+        InitializeComponent();
+    }
+}

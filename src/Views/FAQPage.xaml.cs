@@ -1,0 +1,9 @@
+namespace BrasaNix.Views;
+
+public partial class FAQPage : BaseContentPage
+{
+    public FAQPage()
+    {
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,9 @@
+namespace BrasaNix.Views;
+
+public partial class MapExplanationLevelsPage : BaseContentPage
+{
+    public MapExplanationLevelsPage()
+    {
+        InitializeComponent();
+    }
+}

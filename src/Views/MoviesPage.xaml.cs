@@ -1,0 +1,9 @@
+namespace BrasaNix.Views;
+
+public partial class MoviesPage : BaseContentPage
+{
+    public MoviesPage()
+    {
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,9 @@
+namespace BrasaNix.Views;
+
+public partial class RiskLevelExplanationPopupPage : BaseContentPage
+{
+    public RiskLevelExplanationPopupPage()
+    {
+        InitializeComponent();
+    }
+}

@@ -1,0 +1,9 @@
+namespace BrasaNix.Views;
+
+public partial class SearchFactsPage : BaseContentPage
+{
+    public SearchFactsPage()
+    {
+        InitializeComponent();
+    }
+}
