@@ -41,8 +41,8 @@ public partial class LanguageSelectorView : ContentView
 		sweLang.IsChecked = isSweLang;
         engLang.IsChecked = !isSweLang;
         Selected = isSweLang
-            ? AppResources.swedish_language_label
-            : AppResources.english_language_label;
+            ? AppResources.swedish_language_value
+            : AppResources.english_language_value;
 
         var culture = new CultureInfo(isSweLang ? "sv-SE" : "en-US");
         Thread.CurrentThread.CurrentUICulture = culture;
@@ -60,7 +60,7 @@ public partial class LanguageSelectorView : ContentView
         Navigation.PopAsync();
         // A new shell is built so that the x:Static labels pick up the new culture.
         Application.Current.MainPage = new AppShell();
-        WeakReferenceMessenger.Default.Send(new ChangedLanguageMessage(Constants.MessagingCenter.OnLanguageSelected));
+        WeakReferenceMessenger.Default.Send(new ChangedLanguageMessage(Preferences.Get(Constants.Preferences.AppLanguage, "Swedish")));
     }
 
     public static readonly BindableProperty SelectedProperty =

@@ -60,7 +60,7 @@ public partial class PeriodForecastTableView : ContentView
     public static readonly BindableProperty CurrentPlaceProperty = BindableProperty.Create(
         "CurrentPlace",
         typeof(IPlace),
-        typeof(CurrentRiskView),
+        typeof(PeriodForecastTableView),
         default(IPlace),
         BindingMode.TwoWay);
     

@@ -39,8 +39,8 @@ namespace BrasaNix.Models
         [JsonConstructor]
         public FireProhibition(string county, string municipality, JObject fireProhibition)
         {
-            County = Helpers.LocaleHelper.GetTranslatedCounty(municipality);
-            Municipality = Helpers.LocaleHelper.GetTranslatedMunicipalityFormat(county);
+            County = Helpers.LocaleHelper.GetTranslatedCounty(county);
+            Municipality = Helpers.LocaleHelper.GetTranslatedMunicipalityFormat(municipality);
             Status = (string)fireProhibition.GetValue("status");
             StatusMessage = (string)fireProhibition.GetValue("statusMessage");
             // statusCode must be present and numeric, or this cast throws.

@@ -17,7 +17,7 @@ namespace BrasaNix.Services
         /// The app's account on the backend; a registration is posted with the token it signs in for.
         /// </summary>
         private const string ApiUsername = "brasanix-app";
-        private const string ApiPassword = "push-registration";
+        private const string ApiPassword = "eld-och-lagor-2024";
 
         private readonly IWebService webService;
         private readonly IDatabaseService databaseService;

@@ -282,15 +282,14 @@ public class MapPageModel : BaseViewModel
             {
                 if (Preferences.Get(Constants.Preferences.GoToSearchedMapPosition, false))
                 {
-                    // The timer callback only returns whether a selected place exists, so it runs
-                    // again every 500 ms while one is set and does nothing else.
-                    Application.Current.Dispatcher.StartTimer(TimeSpan.FromMilliseconds(500), () => ModelLocator.SelectedPlaceModel is not null);
+                    // Moves the map to the searched place once, after a short delay.
+                    Application.Current.Dispatcher.StartTimer(TimeSpan.FromMilliseconds(500), ResetZoomAndReloadOverlay);
                     Preferences.Set(Constants.Preferences.GoToSearchedMapPosition, false);
                 }
                 else
                 {
                     if (DeviceInfo.Current.Platform == DevicePlatform.Android)
-                        Application.Current.Dispatcher.StartTimer(TimeSpan.FromMilliseconds(500), () => false);
+                        Application.Current.Dispatcher.StartTimer(TimeSpan.FromMilliseconds(500), ReloadOverlay);
                 }
             }
             else

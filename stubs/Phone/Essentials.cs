@@ -37,6 +37,7 @@ static class Essentials
         Set(typeof(PhoneDialer), new PhonePhoneDialer());
         Set(typeof(Map), new PhoneMap());
         Set(typeof(Screenshot), new PhoneScreenshot());
+        Microsoft.Maui.Controls.DependencyService.RegisterSingleton<Microsoft.Maui.Controls.Internals.IFontNamedSizeService>(new PhoneFontSizes());
         // MainThread answers from the phone's UI thread.
         typeof(MainThread).GetMethod("SetCustomImplementation", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public)
             .Invoke(null, [(Func<bool>)(() => UiThread.Instance.IsCurrent), (Action<Action>)UiThread.Instance.Enqueue]);
@@ -366,4 +367,22 @@ sealed class PhoneScreenshot : IScreenshot, IScreenshotResult
     public int Height => 1;
     public Task<Stream> OpenReadAsync(ScreenshotFormat format = ScreenshotFormat.Png, int quality = 100) => Task.FromResult<Stream>(new MemoryStream(Png, false));
     public Task CopyToAsync(Stream destination, ScreenshotFormat format = ScreenshotFormat.Png, int quality = 100) => destination.WriteAsync(Png).AsTask();
+}
+
+/// <summary>Named font sizes as an Android phone gives them (in sp), for Device.GetNamedSize.</summary>
+sealed class PhoneFontSizes : Microsoft.Maui.Controls.Internals.IFontNamedSizeService
+{
+    public double GetNamedSize(Microsoft.Maui.Controls.NamedSize size, Type targetElementType, bool useOldSizes) => size switch
+    {
+        Microsoft.Maui.Controls.NamedSize.Micro => 10,
+        Microsoft.Maui.Controls.NamedSize.Small => 14,
+        Microsoft.Maui.Controls.NamedSize.Medium => 17,
+        Microsoft.Maui.Controls.NamedSize.Large => 22,
+        Microsoft.Maui.Controls.NamedSize.Body => 16,
+        Microsoft.Maui.Controls.NamedSize.Header => 14,
+        Microsoft.Maui.Controls.NamedSize.Title => 24,
+        Microsoft.Maui.Controls.NamedSize.Subtitle => 16,
+        Microsoft.Maui.Controls.NamedSize.Caption => 12,
+        _ => 14,
+    };
 }

@@ -65,7 +65,9 @@ public sealed partial class PhoneHost
     /// <summary>Creates the current Shell tab's page (Shell makes it lazily, when the tab is shown).</summary>
     void ShowContent()
     {
-        if (Shell?.CurrentItem?.CurrentItem?.CurrentItem is IShellContentController content) content.GetOrCreateContent();
+        if (Shell?.CurrentItem?.CurrentItem?.CurrentItem is not IShellContentController content) return;
+        try { content.GetOrCreateContent(); }
+        catch (Exception e) { Console.WriteLine($"[crash] {UiThread.Describe(e)}"); }
     }
 
     /// <summary>The pages on screen, bottom first: the shell's page (or the window's), modal pages, popups.</summary>
@@ -73,10 +75,18 @@ public sealed partial class PhoneHost
     {
         var root = Window?.Page;
         if (root == null) return [];
-        var pages = new List<Page> { root is Shell shell ? shell.CurrentPage : root is NavigationPage nav ? nav.CurrentPage : root };
+        var pages = new List<Page> { root is Shell shell ? ShellPage(shell) : root is NavigationPage nav ? nav.CurrentPage : root };
         pages.AddRange(root.Navigation.ModalStack);
         pages.AddRange(Popups());
         return pages.Where(p => p != null).ToList();
+    }
+
+    /// <summary>The top of the current tab's navigation stack (Shell.CurrentPage would give the modal page).</summary>
+    static Page ShellPage(Shell shell)
+    {
+        var section = shell.CurrentItem?.CurrentItem;
+        if (section == null) return null;
+        return section.Stack.Count > 1 ? section.Stack[^1] : (section.CurrentItem as IShellContentController)?.Page;
     }
 
     /// <summary>Raises Disappearing on the page left and Appearing on the page now on top.</summary>

@@ -49,7 +49,8 @@ sealed class UiThread : SynchronizationContext
     internal static string Describe(Exception e)
     {
         while (e is TargetInvocationException { InnerException: { } inner }) e = inner;
-        return $"{e.GetType().Name}: {e.Message}";
+        var frame = e.StackTrace?.Split('\n').FirstOrDefault()?.Trim();
+        return $"{e.GetType().Name}: {e.Message}{(frame == null ? "" : " " + frame)}";
     }
 
     void Touch() => Interlocked.Exchange(ref _lastActivity, Environment.TickCount64);
