@@ -151,9 +151,8 @@ public class OverviewPageModel : BaseViewModel, IRecipient<ChangedLanguageMessag
         get => riskForecasts;
         set
         {
-            // Flags the last forecast so the view can style it. Assigning an empty collection
-            // throws here, because Last() needs at least one item.
-            value.Last().Forecast.IsLastItem = true;
+            // Flags the last forecast so the view can style it; an empty collection has none.
+            value.LastOrDefault()?.Forecast.IsLastItem = true;
             riskForecasts = value;
             OnPropertyChanged(nameof(RiskForecasts));
         }

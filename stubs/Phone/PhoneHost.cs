@@ -318,11 +318,13 @@ public sealed partial class PhoneHost
             sb.AppendLine("tabs: " + string.Join(" | ", Tabs().Select(t => (t == current ? "*" : "") + t.Title)));
         }
         var pages = Pages();
-        for (int i = 0; i < pages.Count; i++)
+        // The pages beneath a modal page or popup are covered: only their names are shown.
+        foreach (var page in pages)
         {
-            var page = pages[i];
-            var kind = i == 0 ? "" : IsPopup(page) || i > Window.Page.Navigation.ModalStack.Count ? "popup " : "modal ";
-            sb.AppendLine($"== {kind}{page.GetType().Name}{(string.IsNullOrEmpty(page.Title) ? "" : ": " + page.Title)} ==");
+            var kind = IsPopup(page) ? "popup " : Window.Page.Navigation.ModalStack.Contains(page) ? "modal " : "";
+            var title = $"{kind}{page.GetType().Name}{(string.IsNullOrEmpty(page.Title) ? "" : ": " + page.Title)}";
+            if (page != pages[^1]) { sb.AppendLine($"(under: {title})"); continue; }
+            sb.AppendLine($"== {title} ==");
             Screen.Print(sb, Screen.Walk(page));
         }
         lock (Patches.Questions)

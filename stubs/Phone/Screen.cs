@@ -115,7 +115,9 @@ static class Screen
         {
             case Label label:
                 var text = label.FormattedText is { } formatted ? string.Concat(formatted.Spans.Select(s => s.Text)) : label.Text;
-                return string.IsNullOrWhiteSpace(text) ? default : (text.Trim(), text.Trim());
+                // Icon-font glyphs (private use characters) are pictures, not text.
+                text = new string((text ?? "").Where(c => c < '\uE000' || c > '\uF8FF').ToArray()).Trim();
+                return text.Length == 0 ? default : (text, text);
             case Button button:
                 return string.IsNullOrEmpty(button.Text) ? Named(e) : ($"[{button.Text}]", button.Text);
             case ImageButton:
@@ -149,10 +151,13 @@ static class Screen
             var overlays = ((IEnumerable)e.GetType().GetProperty("GroundOverlays")?.GetValue(e))?.Cast<object>().Count() ?? 0;
             return ($"map: {pins.Count} pins{(pins.Count > 0 ? " (" + string.Join(", ", pins) + ")" : "")}, {overlays} overlays", null);
         }
-        // A tappable view without text (an icon) shows its accessibility description.
-        if (e is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any()) return Named(e);
+        // A tappable view without texts of its own (an icon) shows its accessibility description.
+        if (e is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any() && !HasText(view)) return Named(e);
         return default;
     }
+
+    static bool HasText(Element e) =>
+        ((IVisualTreeElement)e).GetVisualChildren().OfType<Element>().Any(c => c is Label or Button || HasText(c));
 
     static (string, string) Named(Element e)
     {

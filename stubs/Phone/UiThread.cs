@@ -49,7 +49,8 @@ sealed class UiThread : SynchronizationContext
     internal static string Describe(Exception e)
     {
         while (e is TargetInvocationException { InnerException: { } inner }) e = inner;
-        var frame = e.StackTrace?.Split('\n').FirstOrDefault()?.Trim();
+        var frames = e.StackTrace?.Split('\n').Select(f => f.Trim()).ToList() ?? [];
+        var frame = frames.FirstOrDefault(f => !f.StartsWith("at System.")) ?? frames.FirstOrDefault();
         return $"{e.GetType().Name}: {e.Message}{(frame == null ? "" : " " + frame)}";
     }
 

@@ -14,7 +14,8 @@ public sealed class PhoneFixture : IDisposable
         Host = PhoneHost.Start(new PhoneSettings
         {
             DataDir = DataDir,
-            Api = Environment.GetEnvironmentVariable("PHONE_API"),
+            // Without a running stubs/Api the app's requests go to a closed loopback port and fail at once.
+            Api = Environment.GetEnvironmentVariable("PHONE_API") ?? "http://127.0.0.1:9",
         });
     }
 
