@@ -40,15 +40,14 @@ public class LocalNotificationCenter
 
     public bool Cancel(params int[] notificationIdList)
     {
-        foreach (var id in notificationIdList)
-            Remove(id);
-        Console.WriteLine($"[notification cancelled] {string.Join(", ", notificationIdList)}");
+        var cancelled = notificationIdList.Where(Remove).ToList();
+        if (cancelled.Count > 0)
+            Console.WriteLine($"[notification cancelled] {string.Join(", ", cancelled)}");
         return true;
     }
 
-    void Remove(int id)
+    bool Remove(int id)
     {
-        PendingNotifications.RemoveAll(x => x.NotificationId == id);
-        DeliveredNotifications.RemoveAll(x => x.NotificationId == id);
+        return PendingNotifications.RemoveAll(x => x.NotificationId == id) + DeliveredNotifications.RemoveAll(x => x.NotificationId == id) > 0;
     }
 }

@@ -14,8 +14,7 @@ public sealed class PhoneFixture : IDisposable
         Host = PhoneHost.Start(new PhoneSettings
         {
             DataDir = DataDir,
-            // Without a running stubs/Api the app's requests go to a closed loopback port and fail at once.
-            Api = Environment.GetEnvironmentVariable("PHONE_API") ?? "http://127.0.0.1:9",
+            Api = TestApi.Url,
         });
     }
 
