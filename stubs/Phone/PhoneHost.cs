@@ -208,7 +208,18 @@ public sealed partial class PhoneHost
             }
         }
         if (hit == null) return $"[tap] nothing shows '{text}'";
-        return Press(hit, text, page);
+        var said = Press(hit, text, page);
+        // A text shown twice (a heading and a row): the finger taps the one that does something.
+        foreach (var other in shown.Where(s => s != hit && string.Equals(s.Match.Trim(), hit.Match.Trim(), StringComparison.OrdinalIgnoreCase)))
+            if (said.EndsWith("does nothing")) said = Press(other, text, page);
+        // ... or the option of that text in a picker beside it.
+        var option = Screen.Walk(page).Select(s => s.Element).OfType<Picker>().FirstOrDefault(p => p.Items.Contains(hit.Match.Trim(), StringComparer.OrdinalIgnoreCase));
+        if (said.EndsWith("does nothing") && option != null)
+        {
+            option.SelectedIndex = option.Items.IndexOf(Screen.Find(option.Items, i => [i], hit.Match));
+            said = "";
+        }
+        return said;
     }
 
     static string Press(Shown hit, string text, Page page)

@@ -134,7 +134,7 @@ static class Screen
             case CheckBox check:
                 return ($"checkbox{Name(e)}: {(check.IsChecked ? "on" : "off")}", null);
             case Picker picker:
-                return ($"picker{Name(e)} {picker.Title}: {picker.SelectedItem} {{{string.Join(" | ", picker.Items)}}}", null);
+                return ($"picker{Name(e)} {picker.Title}: {(picker.SelectedIndex >= 0 && picker.SelectedIndex < picker.Items.Count ? picker.Items[picker.SelectedIndex] : picker.SelectedItem)} {{{string.Join(" | ", picker.Items)}}}", null);
             case Slider slider:
                 return (string.Create(CultureInfo.InvariantCulture, $"slider{Name(e)}: {slider.Value} ({slider.Minimum}-{slider.Maximum})"), null);
             case ActivityIndicator { IsRunning: true }:
