@@ -30,7 +30,11 @@ public static class PhoneProcess
 {
     public static string Run(string dataDir, IDictionary<string, string> environment, params string[] commands)
     {
-        var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Phone.dll"))
+        // Beside the tests, the phone's packages resolve through the tests' framework and dependency lists.
+        var start = new ProcessStartInfo("dotnet", ["exec",
+            "--runtimeconfig", Path.Combine(AppContext.BaseDirectory, "BrasaNix.Tests.runtimeconfig.json"),
+            "--depsfile", Path.Combine(AppContext.BaseDirectory, "BrasaNix.Tests.deps.json"),
+            Path.Combine(AppContext.BaseDirectory, "Phone.dll")])
         {
             RedirectStandardInput = true,
             RedirectStandardOutput = true,
