@@ -297,6 +297,8 @@ namespace BrasaNix.ViewModels
                     Snackbar.Make(AppResources.favorite_push_failure, null, "OK", duration, snackbarOpt).Show();
                 }
             }
+
+            pushNotificationService.RegisterForPushNotificationsWithDelay();
         }
 
         /// <summary>
