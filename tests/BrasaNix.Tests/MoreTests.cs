@@ -1,0 +1,132 @@
+using BrasaNix.Resources.Translations;
+using BrasaNix.Views;
+using Microsoft.Maui.ApplicationModel;
+
+namespace BrasaNix.Tests;
+
+/// <summary>The More tab: about, the about-app links, contact and feedback (issue 15).</summary>
+[Collection("phone")]
+public class MoreTests(PhoneFixture phone)
+{
+    /// <summary>What the phone prints (links opened, e-mails, toasts) while the command runs, then the screen.</summary>
+    internal static string RunAndListen(PhoneFixture phone, string command)
+    {
+        var old = Console.Out;
+        var said = new StringWriter();
+        Console.SetOut(said);
+        try
+        {
+            var screen = phone.Host.Run(command);
+            return said + screen;
+        }
+        finally
+        {
+            Console.SetOut(old);
+        }
+    }
+
+    /// <summary>Goes to the More tab and back to its first page.</summary>
+    internal static string MoreTab(PhoneFixture phone)
+    {
+        phone.Host.Run("tab Mer");
+        for (var i = 0; i < 5 && phone.Host.Shell.CurrentItem.CurrentItem.Stack.Count > 1; i++) phone.Host.Run("back");
+        return phone.Host.Run("tab Mer");
+    }
+
+    /// <summary>A copy of the shared app's data folder, to start the phone anew on what it has stored.</summary>
+    internal static string CopyData(PhoneFixture phone)
+    {
+        var copy = Path.Combine(Path.GetTempPath(), "brasanix-copy-" + Guid.NewGuid().ToString("N"));
+        foreach (var file in Directory.GetFiles(phone.DataDir, "*", SearchOption.AllDirectories))
+        {
+            var target = Path.Combine(copy, Path.GetRelativePath(phone.DataDir, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(target));
+            File.Copy(file, target);
+        }
+        return copy;
+    }
+
+    [Fact]
+    public void MoreTabOpensAboutWithTheVersionAndItsLink()
+    {
+        phone.Host.Run("back");
+        var screen = MoreTab(phone);
+        Assert.Contains("== MoreTabPage", screen);
+        Assert.Contains("Om appen", screen);
+        Assert.Contains("Inställningar", screen);
+        try
+        {
+            screen = phone.Host.Run("tap Om appen");
+            Assert.Contains("== AboutTabPage", screen);
+
+            screen = phone.Host.Run("tap Om appen");
+            Assert.IsType<AboutPage>(phone.Host.CurrentPage);
+            Assert.Contains($"Version: {VersionTracking.CurrentVersion} ({VersionTracking.CurrentBuild})", screen);
+
+            var said = RunAndListen(phone, "tap " + AppResources.more_about_app_link_text);
+            Assert.Contains("[open] " + AppResources.more_about_app_link, said);
+        }
+        finally
+        {
+            MoreTab(phone);
+        }
+    }
+
+    /// <summary>The about-app tab's link rows each open their own address.</summary>
+    [Theory]
+    [InlineData("Tillgänglighet", "https://www.selrozo.se/tillganglighetbrandriskapp")]
+    [InlineData("Integritetspolicy", "https://www.selrozo.se/sv/om-selrozo/informationskanaler/appar/integritetspolicy-for-appar/")]
+    [InlineData("Våra andra appar", "https://play.google.com/store/apps/developer?id=Example+Developer&gl=SE")]
+    public void AboutAppLinksOpenTheirPages(string row, string address)
+    {
+        phone.Host.Run("back");
+        MoreTab(phone);
+        try
+        {
+            phone.Host.Run("tap Om appen");
+
+            var said = RunAndListen(phone, "tap " + row);
+
+            Assert.Contains("[open] " + address, said);
+            Assert.IsType<AboutTabPage>(phone.Host.CurrentPage);
+        }
+        finally
+        {
+            MoreTab(phone);
+        }
+    }
+
+    [Fact]
+    public void ContactComposesAnEmailAndFeedbackRefusesAnEmptyMessage()
+    {
+        phone.Host.Run("back");
+        MoreTab(phone);
+        try
+        {
+            phone.Host.Run("tap Om appen");
+            phone.Host.Run("tap Kontakt");
+            var said = RunAndListen(phone, "tap " + AppResources.brasanix_email);
+            Assert.Contains("[email] " + AppResources.brasanix_email, said);
+
+            var screen = phone.Host.Run("tap Skicka synpunkter");
+            Assert.Contains("== FeedbackPage", screen);
+            Assert.DoesNotContain(AppResources.Feedback_empty_form, screen);
+
+            screen = RunAndListen(phone, "tap Skicka");
+            Assert.Contains(AppResources.Feedback_empty_form, screen);
+            Assert.DoesNotContain("[toast]", screen);
+            Assert.IsType<FeedbackPage>(phone.Host.CurrentPage);
+
+            phone.Host.Run("type " + AppResources.Feedback_placeholder + " Kartan är jättebra!");
+            said = RunAndListen(phone, "tap Skicka");
+            Assert.Contains("[toast] " + AppResources.Feedback_sent_success, said);
+            Assert.DoesNotContain(AppResources.Feedback_empty_form, said);
+            for (var wait = 0; wait < 40 && phone.Host.CurrentPage is FeedbackPage; wait++) Thread.Sleep(100);
+            Assert.IsType<ContactPage>(phone.Host.CurrentPage);
+        }
+        finally
+        {
+            MoreTab(phone);
+        }
+    }
+}
