@@ -124,6 +124,29 @@ public class StartTests(PhoneFixture phone)
         }
     }
 
+    [Theory]
+    [InlineData("map", "map")]
+    [InlineData("favorites", "favorites")]
+    [InlineData("nowhere", "overview")]
+    [InlineData(null, "overview")]
+    public void TheShellOpensOnTheStartTabOfThePreference(string startTab, string shown)
+    {
+        try
+        {
+            if (startTab == null) Preferences.Remove(Constants.Preferences.StartTabRoute);
+            else Preferences.Set(Constants.Preferences.StartTabRoute, startTab);
+
+            string route = null;
+            OnUi(() => route = new BrasaNix.Navigation.AppShell().CurrentItem.CurrentItem.Route);
+
+            Assert.Equal(shown, route);
+        }
+        finally
+        {
+            Preferences.Remove(Constants.Preferences.StartTabRoute);
+        }
+    }
+
     public static TheoryData<int, string, bool> Stamps => new()
     {
         // days since the last fetch, language of the fetched content, fetched again
