@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Text;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Internals;
 using Microsoft.Maui.Dispatching;
 using Microsoft.Maui.Hosting;
 
@@ -262,6 +263,7 @@ public sealed partial class PhoneHost
 
     static string Select(ItemRef item)
     {
+        if (item.Owner is ListView rows) return TapRow(rows, item.Item);
         if (item.Owner is not SelectableItemsView list || list.SelectionMode == SelectionMode.None)
             return $"[tap] the list item does nothing";
         if (list.SelectionMode == SelectionMode.Multiple)
@@ -271,6 +273,23 @@ public sealed partial class PhoneHost
         }
         if (Equals(list.SelectedItem, item.Item)) list.SelectedItem = null;
         list.SelectedItem = item.Item;
+        return "";
+    }
+
+    /// <summary>A ListView row tapped: the list raises ItemTapped (and selects it); a group header does nothing.</summary>
+    static string TapRow(ListView rows, object item)
+    {
+        var cells = ((ITemplatedItemsView<Cell>)rows).TemplatedItems;
+        if (!rows.IsGroupingEnabled)
+        {
+            var index = cells.GetGlobalIndexOfItem(item);
+            if (index < 0) return "[tap] the list item does nothing";
+            rows.NotifyRowTapped(index, cells[index]);
+            return "";
+        }
+        var (group, inGroup) = cells.GetGroupAndIndexOfItem(item);
+        if (group < 0 || inGroup < 0) return "[tap] the list item does nothing";
+        rows.NotifyRowTapped(group, inGroup, cells.GetGroup(group)[inGroup]);
         return "";
     }
 

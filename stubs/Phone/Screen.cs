@@ -10,8 +10,8 @@ using Microsoft.Maui.Controls.Internals;
 
 namespace Phone;
 
-/// <summary>A list item realised from its template, with the list that shows it.</summary>
-sealed record ItemRef(ItemsView Owner, object Item, View Root);
+/// <summary>A list item realised from its template, with the list (CollectionView or ListView) that shows it.</summary>
+sealed record ItemRef(Element Owner, object Item, View Root);
 
 /// <summary>One text on the screen: the element showing it, its list nesting depth, the text printed and the text a tap matches.</summary>
 sealed record Shown(Element Element, int Depth, string Text, string Match, ItemRef Item);
@@ -25,7 +25,7 @@ static class Screen
         var list = new List<Shown>();
         foreach (var tool in page.ToolbarItems)
         {
-            var text = tool.Text ?? SemanticProperties.GetDescription(tool) ?? tool.AutomationId;
+            var text = tool.Text ?? SemanticProperties.GetDescription(tool) ?? tool.AutomationId ?? (tool.IconImageSource as FileImageSource)?.File;
             if (!string.IsNullOrEmpty(text)) list.Add(new Shown(tool, 0, $"[{text}]", text, null));
         }
         Visit(page, 0, null, list);
@@ -40,6 +40,11 @@ static class Screen
         if (e is ItemsView items)
         {
             VisitItems(items, depth, item, list);
+            return;
+        }
+        if (e is ListView rows)
+        {
+            VisitRows(rows, depth, list);
             return;
         }
         foreach (var child in ((IVisualTreeElement)e).GetVisualChildren().OfType<Element>().ToList())
@@ -89,6 +94,27 @@ static class Screen
         if (view is StructuredItemsView f) Extra(view, f.Footer, f.FooterTemplate, depth, outer, list);
     }
 
+    /// <summary>A ListView's cells as its platform list makes them from the templates: each group's header, then its rows.</summary>
+    static void VisitRows(ListView view, int depth, List<Shown> list)
+    {
+        var cells = ((ITemplatedItemsView<Cell>)view).TemplatedItems;
+        void Row(Cell cell)
+        {
+            if (cell is ViewCell { View: { } root }) Visit(root, depth + 1, new ItemRef(view, cell.BindingContext, root), list);
+        }
+        if (!view.IsGroupingEnabled)
+        {
+            for (int i = 0; i < cells.Count; i++) Row(cells[i]);
+            return;
+        }
+        for (int g = 0; g < cells.Count; g++)
+        {
+            var group = cells.GetGroup(g);
+            Row(group.HeaderContent);
+            for (int i = 0; i < group.Count; i++) Row(group[i]);
+        }
+    }
+
     /// <summary>A header, footer or empty view: a text, a view, or a template for an object.</summary>
     static void Extra(ItemsView owner, object value, DataTemplate template, int depth, ItemRef outer, List<Shown> list)
     {
@@ -117,7 +143,9 @@ static class Screen
                 var text = label.FormattedText is { } formatted ? string.Concat(formatted.Spans.Select(s => s.Text)) : label.Text;
                 // Icon-font glyphs (private use characters) are pictures, not text.
                 text = new string((text ?? "").Where(c => c < '\uE000' || c > '\uF8FF').ToArray()).Trim();
-                return text.Length == 0 ? default : (text, text);
+                // An icon with a tap of its own shows its accessibility description.
+                if (text.Length == 0) return label.GestureRecognizers.OfType<TapGestureRecognizer>().Any() ? Named(e) : default;
+                return (text, text);
             case Button button:
                 return string.IsNullOrEmpty(button.Text) ? Named(e) : ($"[{button.Text}]", button.Text);
             case ImageButton:
