@@ -146,8 +146,10 @@ public sealed partial class PhoneHost
             case "answer":
                 return Patches.AnswerOpenQuestion(rest) ?? Answer(rest) ?? "[answer] nothing is asked";
             case "refresh":
-                if (Screen.Walk(Pages().Last()).Select(s => s.Element).OfType<RefreshView>().FirstOrDefault() is not { } refresh)
+                // The RefreshView shows no text of its own, so it is looked up in the page's tree.
+                if (Tree(Pages().Last()).OfType<RefreshView>().FirstOrDefault(r => r.IsVisible) is not { } refresh)
                     return "[refresh] nothing to refresh";
+                if (!refresh.IsEnabled || !refresh.IsRefreshEnabled) return "[refresh] pull to refresh is off";
                 refresh.IsRefreshing = true;
                 return "";
             case "offline": Essentials.Connectivity.SetOnline(false); return "";
@@ -155,6 +157,9 @@ public sealed partial class PhoneHost
         }
         return AppCommand(verb, rest) ?? $"[error] unknown command '{verb}'";
     }
+
+    static IEnumerable<Element> Tree(Element e) =>
+        ((IVisualTreeElement)e).GetVisualChildren().OfType<Element>().SelectMany(Tree).Prepend(e);
 
     /// <summary>Runs async work on the UI thread and reports its failure.</summary>
     static void Async(Func<Task> work)
