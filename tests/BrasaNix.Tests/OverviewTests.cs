@@ -98,6 +98,24 @@ public class OverviewTests(PhoneFixture phone)
     }
 
     [Fact]
+    public void ANoticeOpensWithItsDateTitleAndText()
+    {
+        OverviewSteps.ShowDevicePosition(phone.Host);
+        var notice = OverviewSteps.Api(Constants.API.Notices + "sv/").Last();
+        try
+        {
+            var lines = OverviewSteps.Lines(phone.Host.Run("tap " + (string)notice["Title"]));
+
+            Assert.IsType<NoticePage>(phone.Host.CurrentPage);
+            Assert.Equal([(string)notice["Date"], (string)notice["Title"], (string)notice["MainBody"]], lines);
+        }
+        finally
+        {
+            OverviewSteps.BackTo<OverviewPage>(phone.Host);
+        }
+    }
+
+    [Fact]
     public void RefreshFetchesTheRiskOfTheShownPlaceAgain()
     {
         OverviewSteps.ShowDevicePosition(phone.Host);
