@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Text;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
+using Microsoft.Maui.Controls.Internals;
 using Microsoft.Maui.Dispatching;
 using Microsoft.Maui.Hosting;
 
@@ -145,8 +146,10 @@ public sealed partial class PhoneHost
             case "answer":
                 return Patches.AnswerOpenQuestion(rest) ?? Answer(rest) ?? "[answer] nothing is asked";
             case "refresh":
-                if (Screen.Walk(Pages().Last()).Select(s => s.Element).OfType<RefreshView>().FirstOrDefault() is not { } refresh)
+                // The RefreshView shows no text of its own, so it is looked up in the page's tree.
+                if (Tree(Pages().Last()).OfType<RefreshView>().FirstOrDefault(r => r.IsVisible) is not { } refresh)
                     return "[refresh] nothing to refresh";
+                if (!refresh.IsEnabled || !refresh.IsRefreshEnabled) return "[refresh] pull to refresh is off";
                 refresh.IsRefreshing = true;
                 return "";
             case "offline": Essentials.Connectivity.SetOnline(false); return "";
@@ -154,6 +157,9 @@ public sealed partial class PhoneHost
         }
         return AppCommand(verb, rest) ?? $"[error] unknown command '{verb}'";
     }
+
+    static IEnumerable<Element> Tree(Element e) =>
+        ((IVisualTreeElement)e).GetVisualChildren().OfType<Element>().SelectMany(Tree).Prepend(e);
 
     /// <summary>Runs async work on the UI thread and reports its failure.</summary>
     static void Async(Func<Task> work)
@@ -273,6 +279,7 @@ public sealed partial class PhoneHost
 
     static string Select(ItemRef item)
     {
+        if (item.Owner is ListView rows) return TapRow(rows, item.Item);
         if (item.Owner is not SelectableItemsView list || list.SelectionMode == SelectionMode.None)
             return $"[tap] the list item does nothing";
         if (list.SelectionMode == SelectionMode.Multiple)
@@ -282,6 +289,23 @@ public sealed partial class PhoneHost
         }
         if (Equals(list.SelectedItem, item.Item)) list.SelectedItem = null;
         list.SelectedItem = item.Item;
+        return "";
+    }
+
+    /// <summary>A ListView row tapped: the list raises ItemTapped (and selects it); a group header does nothing.</summary>
+    static string TapRow(ListView rows, object item)
+    {
+        var cells = ((ITemplatedItemsView<Cell>)rows).TemplatedItems;
+        if (!rows.IsGroupingEnabled)
+        {
+            var index = cells.GetGlobalIndexOfItem(item);
+            if (index < 0) return "[tap] the list item does nothing";
+            rows.NotifyRowTapped(index, cells[index]);
+            return "";
+        }
+        var (group, inGroup) = cells.GetGroupAndIndexOfItem(item);
+        if (group < 0 || inGroup < 0) return "[tap] the list item does nothing";
+        rows.NotifyRowTapped(group, inGroup, cells.GetGroup(group)[inGroup]);
         return "";
     }
 
