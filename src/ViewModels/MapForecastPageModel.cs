@@ -80,8 +80,8 @@ namespace BrasaNix.ViewModels
             get => riskForecasts;
             set
             {
-                // The last item is flagged before storing; an empty collection makes Last() throw.
-                value.Last().Forecast.IsLastItem = true;
+                // The last item is flagged before storing; an empty collection has none.
+                value.LastOrDefault()?.Forecast.IsLastItem = true;
                 riskForecasts = value;
                 OnPropertyChanged(nameof(RiskForecasts));
             }
