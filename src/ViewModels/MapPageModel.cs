@@ -727,12 +727,14 @@ public class MapPageModel : BaseViewModel
     }
 
     /// <summary>
-    /// Returns false so that, when used as a dispatcher timer callback, it runs only once.
+    /// Returns false so that, when used as a dispatcher timer callback, it runs only once. Moves the
+    /// camera to the searched place at the reset zoom.
     /// </summary>
     private bool ResetZoomAndReloadOverlay()
     {
         zoomLevel = 5;
         firstTime = true;
+        Map.MoveToRegion(MapSpan.FromCenterAndRadius(new Position(CurrentPlace.Lat, CurrentPlace.Lng), Distance.FromKilometers(zoomLevel)), true);
         ConfigureMapNTAsync();
         return false;
     }
