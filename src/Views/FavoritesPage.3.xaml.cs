@@ -130,9 +130,49 @@ public partial class FavoritesPage : BaseContentPage
 		editLabel.GestureRecognizers.Add(editTap);
 		header.Children.Add(editLabel);
 
+		// Push on/off for this favourite: the outlined bell while off, the filled one while on.
+		var pushStack = new StackLayout();
+		Grid.SetColumn(pushStack, 2);
+
+		var pushOffButton = new Button
+		{
+			Padding = new Thickness(10, 5, 5, 10),
+			Background = Brush.Transparent,
+			ImageSource = new FontImageSource
+			{
+				Color = GetResource<Color>("BlackColor"),
+				FontFamily = "FontAwesomeRegular",
+				Size = Device.GetNamedSize(NamedSize.Medium, typeof(FontImageSource)),
+				Glyph = "\uF0F3"
+			}
+		};
+		pushOffButton.SetBinding(Button.CommandProperty, new Binding("BindingContext.OnPushFavoriteTappedCommand", source: this));
+		pushOffButton.SetBinding(Button.CommandParameterProperty, new Binding("."));
+		pushOffButton.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsPushActive", converter: new InverseBoolConverter()));
+		SemanticProperties.SetDescription(pushOffButton, AppResources.favorite_push);
+		pushStack.Children.Add(pushOffButton);
+
+		var pushOnButton = new Button
+		{
+			Padding = new Thickness(10, 5, 5, 10),
+			Background = Brush.Transparent,
+			ImageSource = new FontImageSource
+			{
+				Color = GetResource<Color>("BlackColor"),
+				FontFamily = "FontAwesomeSolid",
+				Size = Device.GetNamedSize(NamedSize.Medium, typeof(FontImageSource)),
+				Glyph = "\uF0F3"
+			}
+		};
+		pushOnButton.SetBinding(Button.CommandProperty, new Binding("BindingContext.OnPushFavoriteTappedCommand", source: this));
+		pushOnButton.SetBinding(Button.CommandParameterProperty, new Binding("."));
+		pushOnButton.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsPushActive"));
+		SemanticProperties.SetDescription(pushOnButton, AppResources.favorite_push);
+		pushStack.Children.Add(pushOnButton);
+
+		header.Children.Add(pushStack);
+
 		var starStack = new StackLayout();
-		// Column 3 leaves column 2 empty; an Auto column with no children takes no width beyond
-		// the column spacing.
 		Grid.SetColumn(starStack, 3);
 
 		var unstarButton = new Button
