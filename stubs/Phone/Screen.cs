@@ -117,7 +117,8 @@ static class Screen
                 var text = label.FormattedText is { } formatted ? string.Concat(formatted.Spans.Select(s => s.Text)) : label.Text;
                 // Icon-font glyphs (private use characters) are pictures, not text.
                 text = new string((text ?? "").Where(c => c < '\uE000' || c > '\uF8FF').ToArray()).Trim();
-                return text.Length == 0 ? default : (text, text);
+                if (text.Length > 0) return (text, text);
+                break;
             case Button button:
                 return string.IsNullOrEmpty(button.Text) ? Named(e) : ($"[{button.Text}]", button.Text);
             case ImageButton:
@@ -149,7 +150,11 @@ static class Screen
             var pins = ((IEnumerable)e.GetType().GetProperty("Pins")?.GetValue(e))?.Cast<object>()
                 .Select(p => p.GetType().GetProperty("Label")?.GetValue(p)).ToList() ?? [];
             var overlays = ((IEnumerable)e.GetType().GetProperty("GroundOverlays")?.GetValue(e))?.Cast<object>().Count() ?? 0;
-            return ($"map: {pins.Count} pins{(pins.Count > 0 ? " (" + string.Join(", ", pins) + ")" : "")}, {overlays} overlays", null);
+            // Where the map looks: the centre and radius of the region last moved to.
+            dynamic region = e.GetType().GetProperty("Region")?.GetValue(e);
+            var at = region == null ? "" : string.Create(CultureInfo.InvariantCulture,
+                $" at {(double)region.Center.Latitude:0.###},{(double)region.Center.Longitude:0.###} radius {(double)region.Radius.Kilometers:0.#} km");
+            return ($"map{at}: {pins.Count} pins{(pins.Count > 0 ? " (" + string.Join(", ", pins) + ")" : "")}, {overlays} overlays", null);
         }
         // A tappable view without texts of its own (an icon) shows its accessibility description.
         if (e is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any() && !HasText(view)) return Named(e);

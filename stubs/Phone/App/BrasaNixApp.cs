@@ -67,9 +67,16 @@ public sealed partial class PhoneHost
         {
             case "mapclick":
                 var parts = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-                if (parts.Length != 2) return "[mapclick] usage: mapclick LAT LNG";
                 var map = Screen.Walk(Pages().Last()).Select(s => s.Element).OfType<Maui.GoogleMaps.Map>().FirstOrDefault();
                 if (map == null) return "[mapclick] no map on this page";
+                // `mapclick LABEL`: a tap on the info window of the pin showing LABEL.
+                if (parts.Length != 2 || !double.TryParse(parts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out _))
+                {
+                    var pin = Screen.Find(map.Pins, p => [p.Label], rest);
+                    if (pin == null) return $"[mapclick] usage: mapclick LAT LNG, or mapclick PIN-LABEL (no pin '{rest}')";
+                    map.SendInfoWindowClicked(pin);
+                    return "";
+                }
                 map.SendMapClicked(new Maui.GoogleMaps.Position(
                     double.Parse(parts[0], CultureInfo.InvariantCulture), double.Parse(parts[1], CultureInfo.InvariantCulture)));
                 return "";
