@@ -30,7 +30,11 @@ public static class PhoneProcess
 {
     public static string Run(string dataDir, IDictionary<string, string> environment, params string[] commands)
     {
-        var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Phone.dll"))
+        // Phone.dll runs on the tests' dependency and framework lists: the packages it shares with
+        // the in-process API (ASP.NET Core framework) are not copied beside it.
+        var dir = AppContext.BaseDirectory;
+        var start = new ProcessStartInfo("dotnet", ["exec", "--depsfile", Path.Combine(dir, "BrasaNix.Tests.deps.json"),
+            "--runtimeconfig", Path.Combine(dir, "BrasaNix.Tests.runtimeconfig.json"), Path.Combine(dir, "Phone.dll")])
         {
             RedirectStandardInput = true,
             RedirectStandardOutput = true,
