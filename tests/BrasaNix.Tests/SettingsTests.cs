@@ -102,7 +102,7 @@ public class SettingsTests(PhoneFixture phone)
             phone.Host.Run("tab Mer");
             screen = phone.Host.Run("tap Visa favoriter på kartan");
             Assert.Contains("Visa favoriter på kartan\nswitch: on", screen.ReplaceLineEndings("\n"));
-            Assert.Matches(@"map: \d+ pins \(.*Fäboden.*\)", phone.Host.Run("tab Karta"));
+            Assert.Matches(@"map[^\n]*: \d+ pins \(.*Fäboden.*\)", phone.Host.Run("tab Karta"));
         }
         finally
         {
