@@ -179,6 +179,7 @@ namespace BrasaNix.ViewModels
                 // FirstOrDefault yields null and Remove simply returns false.
                 Items.Remove(Items.FirstOrDefault(s => s.PlaceId == model.PlaceId && s.Lat == model.Lat && s.Lng == model.Lng));
                 databaseService.RemoveFavorite(model.PlaceId);
+                pushNotificationService.RegisterForPushNotificationsWithDelay();
                 await Snackbar.Make(AppResources.favorite_removed, null, "OK", duration, snackbarOpt).Show();
                 OnPropertyChanged("Items");
             }

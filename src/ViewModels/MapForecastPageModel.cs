@@ -287,6 +287,7 @@ namespace BrasaNix.ViewModels
                 if (databaseService.AddFavorite(f))
                 {
                     dialogService.PresentToast(AppResources.favorite_saved_success);
+                    pushNotificationService.RegisterForPushNotificationsWithDelay();
                     IsFavorite = true;
                     CurrentPlace.UserDefinedName = f.UserDefinedName;
                     OnPropertyChanged(nameof(CurrentPlace));

@@ -469,6 +469,7 @@ public class OverviewPageModel : BaseViewModel, IRecipient<ChangedLanguageMessag
                 if (await App.Current.MainPage.DisplayAlert(AppResources.favorites_remove_title, AppResources.favorites_remove_question, AppResources.ok, AppResources.abort))
                 {
                     databaseService.RemoveFavorite(placeId);
+                    pushNotificationService.RegisterForPushNotificationsWithDelay();
                     await ShowSnackbarAsync(AppResources.favorite_removed);
                     SetFavorite();
                 }
@@ -517,6 +518,10 @@ public class OverviewPageModel : BaseViewModel, IRecipient<ChangedLanguageMessag
                         await ShowSnackbarAsync(AppResources.favorite_saved_success);
                     else
                         await ShowSnackbarAsync(AppResources.favorite_saved_failure);
+
+                    // The push registration carries the favourites that have push on.
+                    if (added && favorite.IsPushActive)
+                        pushNotificationService.RegisterForPushNotificationsWithDelay();
 
                     // Refreshes the icon from the database, so a failed add leaves the empty star.
                     SetFavorite();
