@@ -258,6 +258,11 @@ namespace BrasaNix
 
         public void Receive(ChangedLanguageMessage message)
         {
+            // The language selector shows a new shell in the chosen language; connectivity changes
+            // keep to it, and the offline shell is built anew in that language.
+            _appShell = Current.MainPage as AppShell ?? _appShell;
+            _appShell_Offline = null;
+
             // Fetch new from ui thread.
             Microsoft.Maui.ApplicationModel.MainThread.BeginInvokeOnMainThread(() =>
             {

@@ -46,6 +46,9 @@ public class SettingsTests(PhoneFixture phone)
             Assert.Equal(["English"], sent);
             Assert.StartsWith("tabs: *Overview | Map | Favourites | Facts | More", screen);
             Assert.Equal(ApiFaqTitles("en"), StoredFaqTitles());
+            // The shells shown on a connectivity change are in the chosen language too.
+            Assert.StartsWith("tabs: *No connection", phone.Host.Run("offline"));
+            Assert.StartsWith("tabs: *Overview | Map", phone.Host.Run("online"));
             phone.Host.Run("tab More");
             screen = phone.Host.Run("tap Settings");
             Assert.Contains("(x) English", screen);
