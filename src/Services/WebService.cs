@@ -23,21 +23,9 @@ namespace BrasaNix.Services
 
         static HttpClient Client => GenericHTTPClient.Instance;
 
-        public async Task<T> FetchObject<T>(string url) where T : class
+        public Task<T> FetchObject<T>(string url) where T : class
         {
-            try
-            {
-                var response = await Client.GetAsync(url);
-                if (!response.IsSuccessStatusCode)
-                    return null;
-
-                var json = await response.Content.ReadAsStringAsync();
-                return JsonConvert.DeserializeObject<T>(json);
-            }
-            catch (Exception)
-            {
-                return null;
-            }
+            return Read<T>(() => Client.GetAsync(url));
         }
 
         public async Task<ObservableCollection<T>> FetchList<T>(string url) where T : class
@@ -46,11 +34,19 @@ namespace BrasaNix.Services
             return list ?? new ObservableCollection<T>();
         }
 
-        public async Task<T> PostObject<T>(string urlString, object data) where T : class
+        public Task<T> PostObject<T>(string urlString, object data) where T : class
+        {
+            return Read<T>(() => Client.PostAsync(urlString, JsonContent(data)));
+        }
+
+        /// <summary>
+        /// The answer's JSON as T; null when the answer is not a success or the call fails.
+        /// </summary>
+        static async Task<T> Read<T>(Func<Task<HttpResponseMessage>> send) where T : class
         {
             try
             {
-                var response = await Client.PostAsync(urlString, JsonContent(data));
+                var response = await send();
                 if (!response.IsSuccessStatusCode)
                     return null;
 
