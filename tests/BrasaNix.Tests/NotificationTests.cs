@@ -1,3 +1,4 @@
+using static BrasaNix.Tests.PhoneFixture;
 using System.Net.Http.Json;
 using System.Text.Json.Nodes;
 using BrasaNix.Helpers;
@@ -27,7 +28,6 @@ public class NotificationTests(PhoneFixture phone)
         Http.GetFromJsonAsync<JsonArray>(TestApi.Url + "/v2/Push").Result
             .OfType<JsonObject>().SingleOrDefault(r => (string)r["DeviceId"] == "phone-stand-in-1");
 
-    static T OnUi<T>(Func<T> work) => MainThread.InvokeOnMainThreadAsync(work).Result;
 
     static void ResetPushSettings()
     {

@@ -1,3 +1,4 @@
+using Microsoft.Maui.ApplicationModel;
 using Phone;
 
 namespace BrasaNix.Tests;
@@ -17,6 +18,11 @@ public sealed class PhoneFixture : IDisposable
             Api = TestApi.Url,
         });
     }
+
+    /// <summary>Runs work on the app's UI thread, where the app's own code runs.</summary>
+    public static T OnUi<T>(Func<T> work) => MainThread.InvokeOnMainThreadAsync(work).Result;
+
+    public static void OnUi(Action work) => MainThread.InvokeOnMainThreadAsync(work).Wait();
 
     public void Dispose()
     {

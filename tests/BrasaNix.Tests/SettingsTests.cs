@@ -1,3 +1,4 @@
+using static BrasaNix.Tests.PhoneFixture;
 using System.Net.Http.Json;
 using BrasaNix.Helpers;
 using BrasaNix.Messages;
@@ -14,7 +15,6 @@ namespace BrasaNix.Tests;
 [Collection("phone")]
 public class SettingsTests(PhoneFixture phone)
 {
-    static T OnUi<T>(Func<T> work) => MainThread.InvokeOnMainThreadAsync(work).Result;
 
     string Settings()
     {

@@ -1,3 +1,4 @@
+using static BrasaNix.Tests.PhoneFixture;
 using System.Globalization;
 using System.Reflection;
 using BrasaNix.Helpers;
@@ -225,5 +226,4 @@ public class StartTests(PhoneFixture phone)
         phone.Host.Run("tab Översikt");
     }
 
-    void OnUi(Action action) => phone.Host.App.Dispatcher.DispatchAsync(action).GetAwaiter().GetResult();
 }
