@@ -1,10 +1,23 @@
 using System.Globalization;
 using BrasaNix.Helpers;
 using BrasaNix.Models;
+using static BrasaNix.Converters.ApiDates;
 
 namespace BrasaNix.Converters;
 
 // The API's dates are strings in the form DateHelper reads: yyyy-MM-ddTHH:mm:ss.
+static class ApiDates
+{
+    /// <summary>
+    /// A date string as the API writes it, from a DateTime or a non-empty string; else null.
+    /// </summary>
+    public static string ApiDate(object value) => value switch
+    {
+        DateTime date => date.ToString("yyyy-MM-dd'T'HH:mm:ss", CultureInfo.InvariantCulture),
+        string date when date.Length > 0 => date,
+        _ => null
+    };
+}
 
 /// <summary>
 /// The hour of a forecast date ("Kl. 07" in Swedish, "07" in English).
@@ -38,12 +51,7 @@ public class DateStringToTimeConverter : IValueConverter
 public class DateToShortDateConverter : IValueConverter
 {
     public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
-        => value switch
-        {
-            DateTime date => DateHelper.GetShortDateString(date.ToString("yyyy-MM-dd'T'HH:mm:ss", CultureInfo.InvariantCulture)),
-            string date when date.Length > 0 => DateHelper.GetShortDateString(date),
-            _ => string.Empty
-        };
+        => ApiDate(value) is { } date ? DateHelper.GetShortDateString(date) : string.Empty;
 
     public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         => throw new NotImplementedException();
@@ -55,12 +63,7 @@ public class DateToShortDateConverter : IValueConverter
 public class DateToLongDateConverter : IValueConverter
 {
     public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
-        => value switch
-        {
-            DateTime date => DateHelper.GetLongDateString(date.ToString("yyyy-MM-dd'T'HH:mm:ss", CultureInfo.InvariantCulture)),
-            string date when date.Length > 0 => DateHelper.GetLongDateString(date),
-            _ => string.Empty
-        };
+        => ApiDate(value) is { } date ? DateHelper.GetLongDateString(date) : string.Empty;
 
     public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         => throw new NotImplementedException();

@@ -134,41 +134,29 @@ public partial class FavoritesPage : BaseContentPage
 		var pushStack = new StackLayout();
 		Grid.SetColumn(pushStack, 2);
 
-		var pushOffButton = new Button
+		Button PushButton(string fontFamily, IValueConverter visibility)
 		{
-			Padding = new Thickness(10, 5, 5, 10),
-			Background = Brush.Transparent,
-			ImageSource = new FontImageSource
+			var button = new Button
 			{
-				Color = GetResource<Color>("BlackColor"),
-				FontFamily = "FontAwesomeRegular",
-				Size = Device.GetNamedSize(NamedSize.Medium, typeof(FontImageSource)),
-				Glyph = "\uF0F3"
-			}
-		};
-		pushOffButton.SetBinding(Button.CommandProperty, new Binding("BindingContext.OnPushFavoriteTappedCommand", source: this));
-		pushOffButton.SetBinding(Button.CommandParameterProperty, new Binding("."));
-		pushOffButton.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsPushActive", converter: new InverseBoolConverter()));
-		SemanticProperties.SetDescription(pushOffButton, AppResources.favorite_push);
-		pushStack.Children.Add(pushOffButton);
+				Padding = new Thickness(10, 5, 5, 10),
+				Background = Brush.Transparent,
+				ImageSource = new FontImageSource
+				{
+					Color = GetResource<Color>("BlackColor"),
+					FontFamily = fontFamily,
+					Size = Device.GetNamedSize(NamedSize.Medium, typeof(FontImageSource)),
+					Glyph = "\uF0F3"
+				}
+			};
+			button.SetBinding(Button.CommandProperty, new Binding("BindingContext.OnPushFavoriteTappedCommand", source: this));
+			button.SetBinding(Button.CommandParameterProperty, new Binding("."));
+			button.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsPushActive", converter: visibility));
+			SemanticProperties.SetDescription(button, AppResources.favorite_push);
+			return button;
+		}
 
-		var pushOnButton = new Button
-		{
-			Padding = new Thickness(10, 5, 5, 10),
-			Background = Brush.Transparent,
-			ImageSource = new FontImageSource
-			{
-				Color = GetResource<Color>("BlackColor"),
-				FontFamily = "FontAwesomeSolid",
-				Size = Device.GetNamedSize(NamedSize.Medium, typeof(FontImageSource)),
-				Glyph = "\uF0F3"
-			}
-		};
-		pushOnButton.SetBinding(Button.CommandProperty, new Binding("BindingContext.OnPushFavoriteTappedCommand", source: this));
-		pushOnButton.SetBinding(Button.CommandParameterProperty, new Binding("."));
-		pushOnButton.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsPushActive"));
-		SemanticProperties.SetDescription(pushOnButton, AppResources.favorite_push);
-		pushStack.Children.Add(pushOnButton);
+		pushStack.Children.Add(PushButton("FontAwesomeRegular", new InverseBoolConverter()));
+		pushStack.Children.Add(PushButton("FontAwesomeSolid", null));
 
 		header.Children.Add(pushStack);
 
