@@ -86,7 +86,10 @@ namespace BrasaNix
             // Cant clear data and have no internet.
             if (ConnectivityHelper.HasInternetAccess())
             {
-                // Fetch new content; each list replaces its stored one once it has arrived.
+                // Save cache. Clear from db, then fetch new content and save in cache.
+
+                ClearData();
+
                 FetchFacts();
             }
         }
@@ -137,20 +140,23 @@ namespace BrasaNix
             //If we receive data from the server
             var databaseService = ViewModelLocator.Resolve<IDatabaseService>();
 
-            // A failed fetch gives an empty list and keeps the stored content.
-            if (collection.Count == 0)
-            {
-                return;
-            }
-
-            databaseService.RemoveAll<T>();
-
             foreach (var doc in collection)
             {
                 databaseService.Add(doc);
             }
         }
 
+        private void ClearData()
+        {
+            var databaseService = ViewModelLocator.Resolve<IDatabaseService>();
+
+            databaseService.RemoveAll<ActivityExplanationItemModel>();
+            databaseService.RemoveAll<RiskLevelExplanationModel>();
+            databaseService.RemoveAll<FAQModel>();
+            databaseService.RemoveAll<DidYouKnowModel>();
+            databaseService.RemoveAll<MovieModel>();
+            databaseService.RemoveAll<HowItsDoneModel>();
+        }
         #endregion
 
         private void ConfigureForFirstLaunch()

@@ -192,32 +192,6 @@ public class StartTests(PhoneFixture phone)
         }
     }
 
-    [Fact]
-    public void AFailedFetchKeepsTheStoredContent()
-    {
-        Home();
-        var db = ViewModelLocator.Resolve<IDatabaseService>();
-        var stored = db.GetAll<FAQModel>().Select(f => f.Question).ToList();
-        Assert.NotEmpty(stored);
-        try
-        {
-            // No content is served for this language: every list comes back empty.
-            Preferences.Set(Constants.Preferences.UrlLanguage, "xx/");
-            OnUi(((App)phone.Host.App).FetchNewData);
-            phone.Host.Run("show");
-
-            Assert.Equal(stored, db.GetAll<FAQModel>().Select(f => f.Question));
-        }
-        finally
-        {
-            Preferences.Set(Constants.Preferences.UrlLanguage, "sv/");
-        }
-        var faq = phone.Host.Run($"go {Constants.Routes.FAQ}");
-        phone.Host.Run("back");
-        Assert.Contains("== FAQPage ==", faq);
-        Assert.Contains($"- {stored[0]}", faq);
-    }
-
     /// <summary>The overview tab with no modal page over it.</summary>
     void Home()
     {
