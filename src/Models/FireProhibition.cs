@@ -53,18 +53,21 @@ namespace BrasaNix.Models
 
             var startDateAsString = (string)fireProhibition.GetValue("startDate");
             var revisionDateAsString = (string)fireProhibition.GetValue("revisionDate");
-            // Fallback kept when either date fails to parse.
+            // Fallback kept when the revision date fails to parse.
             RevisionDate = AppResources.fire_prohibition_no_revision_date ?? "";
 
-            // Both dates must parse or neither is formatted, so one bad date leaves both at their
-            // fallbacks. Parsing follows the current culture.
+            // Each date is formatted when it parses and keeps its own fallback otherwise.
+            // Parsing follows the current culture.
             var success = DateTime.TryParse(startDateAsString, out var startDateAsDateTime);
-            success &= DateTime.TryParse(revisionDateAsString, out var revisionDateAsDateTime);
 
             if (success)
             {
                 // Day, full month name and four-digit year, in the UI language.
                 StartDate = startDateAsDateTime.ToString("d MMMM yyyy", CultureInfo.CurrentUICulture);
+            }
+
+            if (DateTime.TryParse(revisionDateAsString, out var revisionDateAsDateTime))
+            {
                 RevisionDate = revisionDateAsDateTime.ToString("d MMMM yyyy", CultureInfo.CurrentUICulture);
             }
         }

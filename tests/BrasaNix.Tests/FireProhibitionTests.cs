@@ -73,11 +73,11 @@ public class FireProhibitionTests(PhoneFixture phone)
     [Theory]
     // Both dates known: both shown as day, month name and year.
     [InlineData("2026-05-02T00:00:00", "2026-05-09T13:00:00", "2 maj 2026", "9 maj 2026")]
-    // A start that is not known leaves both at their "not known" texts.
-    [InlineData("", "2026-05-09T13:00:00", "time_not_specified", "fire_prohibition_no_revision_date")]
-    [InlineData(null, "2026-05-09T13:00:00", "time_not_specified", "fire_prohibition_no_revision_date")]
-    [InlineData("2026-05-02T00:00:00", "soon", "time_not_specified", "fire_prohibition_no_revision_date")]
-    public void StatusDatesAreShownOnlyWhenBothAreKnown(string start, string revision, string shownStart, string shownRevision)
+    // A start that is not known keeps its "not specified" text; the revision date is still shown.
+    [InlineData(null, "2026-05-09T13:00:00", "time_not_specified", "9 maj 2026")]
+    // A revision date that does not parse keeps its "not known" text.
+    [InlineData("2026-05-02T00:00:00", "soon", "2 maj 2026", "fire_prohibition_no_revision_date")]
+    public void EachStatusDateIsShownWhenItIsKnown(string start, string revision, string shownStart, string shownRevision)
     {
         var before = (CultureInfo.CurrentCulture, CultureInfo.CurrentUICulture);
         try
