@@ -1,4 +1,4 @@
-using BrasaNix.Converters;
+using CommunityToolkit.Maui.Converters;
 using Microsoft.Maui.Controls;
 using BrasaNix.Controls;
 using BrasaNix.Resources.Translations;
@@ -155,7 +155,7 @@ public partial class FavoritesPage : BaseContentPage
 			return button;
 		}
 
-		pushStack.Children.Add(PushButton("FontAwesomeRegular", new InverseBoolConverter()));
+		pushStack.Children.Add(PushButton("FontAwesomeRegular", new InvertedBoolConverter()));
 		pushStack.Children.Add(PushButton("FontAwesomeSolid", null));
 
 		header.Children.Add(pushStack);
@@ -179,7 +179,7 @@ public partial class FavoritesPage : BaseContentPage
 		unstarButton.SetBinding(Button.CommandParameterProperty, new Binding("."));
 		// Both star buttons call the same command and have opposite visibility bindings on IsStar,
 		// so exactly one of them is shown at a time.
-		unstarButton.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsStar", converter: new InverseBoolConverter()));
+		unstarButton.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsStar", converter: new InvertedBoolConverter()));
 		SemanticProperties.SetDescription(unstarButton, AppResources.favorite_deactivate);
 		starStack.Children.Add(unstarButton);
 

@@ -41,8 +41,6 @@ public readonly struct Distance
     public double Kilometers => Meters / 1000;
 
     public static Distance FromKilometers(double kilometers) => new(kilometers * 1000);
-
-    public static Distance FromMeters(double meters) => new(meters);
 }
 
 public class MapSpan
