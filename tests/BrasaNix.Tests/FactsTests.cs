@@ -10,12 +10,7 @@ namespace BrasaNix.Tests;
 [Collection("phone")]
 public class FactsTests(PhoneFixture phone)
 {
-    string ShowFacts()
-    {
-        phone.Host.Run("tab " + Constants.Routes.FactsTab);
-        OverviewSteps.BackTo<FactsPage>(phone.Host);
-        return phone.Host.Run("show");
-    }
+    string ShowFacts() => Steps.Home(phone.Host, Constants.Routes.FactsTab);
 
     static string Text(string html)
     {
@@ -31,7 +26,7 @@ public class FactsTests(PhoneFixture phone)
         var stored = ViewModelLocator.Resolve<IDatabaseService>().GetAll<FAQModel>();
         try
         {
-            var lines = OverviewSteps.Lines(phone.Host.Run("tap " + AppResources.facts_option_faq));
+            var lines = Steps.Lines(phone.Host.Run("tap " + AppResources.facts_option_faq), "== ");
             Assert.IsType<FAQPage>(phone.Host.CurrentPage);
             var expected = stored.GroupBy(f => f.ContentTag).OrderBy(g => g.Key)
                 .SelectMany(g => g.Select(f => "- " + f.Question).Prepend("- " + g.Key));
@@ -39,7 +34,7 @@ public class FactsTests(PhoneFixture phone)
 
             // The question whose answer holds a paragraph and a description list with risk levels.
             var faq = stored.First(f => f.Answer.Any(a => a.Contains("data-risk-index")));
-            lines = OverviewSteps.Lines(phone.Host.Run("tap " + faq.Question));
+            lines = Steps.Lines(phone.Host.Run("tap " + faq.Question), "== ");
             Assert.IsType<FAQDetailPage>(phone.Host.CurrentPage);
             Assert.Equal(faq.Question, lines[0]);
             Assert.Contains(Text(faq.Answer[0]), lines);
@@ -53,11 +48,11 @@ public class FactsTests(PhoneFixture phone)
 
             var link = faq.LinkList.First();
             Assert.Contains(link.Text, lines);
-            Assert.Contains("[open] " + link.Href, OverviewSteps.Printed(phone.Host, "tap " + link.Text));
+            Assert.Contains("[open] " + link.Href, Steps.Printed(phone.Host, "tap " + link.Text));
         }
         finally
         {
-            OverviewSteps.BackTo<FactsPage>(phone.Host);
+            Steps.Home(phone.Host, Constants.Routes.FactsTab);
         }
     }
 
@@ -67,9 +62,9 @@ public class FactsTests(PhoneFixture phone)
         ShowFacts();
         try
         {
-            Assert.Contains("[call] 112", OverviewSteps.Printed(phone.Host, "tap " + AppResources.how_its_done_ring_112));
+            Assert.Contains("[call] 112", Steps.Printed(phone.Host, "tap " + AppResources.how_its_done_ring_112));
 
-            var lines = OverviewSteps.Lines(phone.Host.Run("tap " + AppResources.how_its_done_if_its_fire));
+            var lines = Steps.Lines(phone.Host.Run("tap " + AppResources.how_its_done_if_its_fire), "== ");
             Assert.IsType<HowItsDoneDetailPage>(phone.Host.CurrentPage);
             var stored = ViewModelLocator.Resolve<IDatabaseService>().GetAll<HowItsDoneModel>().Single(h => h.Title == AppResources.how_its_done_if_its_fire);
             Assert.Equal(stored.Title, lines[0]);
@@ -80,7 +75,7 @@ public class FactsTests(PhoneFixture phone)
         }
         finally
         {
-            OverviewSteps.BackTo<FactsPage>(phone.Host);
+            Steps.Home(phone.Host, Constants.Routes.FactsTab);
         }
     }
 
@@ -96,7 +91,7 @@ public class FactsTests(PhoneFixture phone)
         try
         {
             phone.Host.Run("tap " + AppResources.facts_search_header);
-            var lines = OverviewSteps.Lines(phone.Host.Run("type SearchField " + query)).ToList();
+            var lines = Steps.Lines(phone.Host.Run("type SearchField " + query), "== ").ToList();
             Assert.IsType<SearchFactsPage>(phone.Host.CurrentPage);
 
             var faqs = db.GetAll<FAQModel>().Where(f => Has(f.Title) || Has(f.Question) || f.Answer.Any(Has)).Select(f => f.Title).ToList();
@@ -109,13 +104,13 @@ public class FactsTests(PhoneFixture phone)
             Assert.Equal(didYouKnow.Select(t => "- " + t), lines.Skip(dykAt + 1).Take(didYouKnow.Count));
             Assert.DoesNotContain(AppResources.facts_no_search_result_title, lines);
 
-            lines = OverviewSteps.Lines(phone.Host.Run("tap " + didYouKnow[0])).ToList();
+            lines = Steps.Lines(phone.Host.Run("tap " + didYouKnow[0]), "== ").ToList();
             Assert.IsType<DidYouKnowDetailPage>(phone.Host.CurrentPage);
             Assert.Equal(didYouKnow[0], lines[0]);
         }
         finally
         {
-            OverviewSteps.BackTo<FactsPage>(phone.Host);
+            Steps.Home(phone.Host, Constants.Routes.FactsTab);
         }
     }
 
@@ -127,14 +122,14 @@ public class FactsTests(PhoneFixture phone)
         {
             phone.Host.Run("tap " + AppResources.facts_search_header);
             phone.Host.Run("type SearchField glöd");
-            var lines = OverviewSteps.Lines(phone.Host.Run("type SearchField xyzzy"));
+            var lines = Steps.Lines(phone.Host.Run("type SearchField xyzzy"), "== ");
 
             Assert.Contains(AppResources.facts_no_search_result_title, lines);
             Assert.DoesNotContain(lines, l => l.StartsWith("- "));
         }
         finally
         {
-            OverviewSteps.BackTo<FactsPage>(phone.Host);
+            Steps.Home(phone.Host, Constants.Routes.FactsTab);
         }
     }
 }

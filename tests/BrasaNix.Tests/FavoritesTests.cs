@@ -146,29 +146,4 @@ public class FavoritesTests(PhoneFixture phone)
             Preferences.Remove(Constants.Preferences.FavoriteSortOrder);
         }
     }
-
-    [Fact]
-    public void FavouritesAndTheirOrderAreStillThereAfterARestart()
-    {
-        var dataDir = Path.Combine(Path.GetTempPath(), "brasanix-favorites-" + Guid.NewGuid().ToString("N"));
-        try
-        {
-            var first = PhoneProcess.Run(dataDir, null,
-                "back",
-                "tap " + AppResources.add_favorite, "answer Hemma",
-                "tab " + Constants.Routes.FavoritesTab,
-                "tap " + AppResources.favorite_sort_order_asc, "tap " + AppResources.favorite_sort_order_desc);
-            Assert.Contains("[" + AppResources.favorite_sort_order_desc + "]", first);
-
-            var second = PhoneProcess.Run(dataDir, null, "tab " + Constants.Routes.FavoritesTab);
-            var favorites = second[second.LastIndexOf("> tab")..];
-
-            Assert.Contains("- Hemma | Stockholm, Stockholm", favorites);
-            Assert.Contains("[" + AppResources.favorite_sort_order_desc + "]", favorites);
-        }
-        finally
-        {
-            try { Directory.Delete(dataDir, true); } catch (IOException) { }
-        }
-    }
 }

@@ -19,7 +19,7 @@ public class FireProhibitionTests(PhoneFixture phone)
 
         try
         {
-            var lines = OverviewSteps.Lines(phone.Host.Run("tap " + (string)status["statusMessage"]));
+            var lines = Steps.Lines(phone.Host.Run("tap " + (string)status["statusMessage"]), "== ");
             Assert.IsType<FireProhibitionPage>(phone.Host.CurrentPage);
 
             Assert.Equal(["Stockholms län", "Kommun: Stockholm", AppResources.fire_prohibition_status_title, (string)status["status"]], lines[1..5]);
@@ -38,15 +38,15 @@ public class FireProhibitionTests(PhoneFixture phone)
             var tail = lines[^10..];
             Assert.Equal(explained.SelectMany(e => new[] { e.Item1, e.Item2 }), tail);
 
-            Assert.Contains("[open] " + Constants.API.CountyAdmin, OverviewSteps.Printed(phone.Host, "tap " + AppResources.fire_prohibition_map_service));
-            Assert.Contains("[open] " + (string)status["url"], OverviewSteps.Printed(phone.Host, "tap " + AppResources.fire_progibition_municipality_webpage_label));
+            Assert.Contains("[open] " + Constants.API.CountyAdmin, Steps.Printed(phone.Host, "tap " + AppResources.fire_prohibition_map_service));
+            Assert.Contains("[open] " + (string)status["url"], Steps.Printed(phone.Host, "tap " + AppResources.fire_progibition_municipality_webpage_label));
 
             phone.Host.Run("tap " + AppResources.close);
             Assert.IsType<OverviewPage>(phone.Host.CurrentPage);
         }
         finally
         {
-            OverviewSteps.BackTo<OverviewPage>(phone.Host);
+            Steps.Home(phone.Host, Constants.Routes.OverviewTab);
         }
     }
 
@@ -58,7 +58,7 @@ public class FireProhibitionTests(PhoneFixture phone)
         {
             // A place the ban service has no answer for (outside Sweden).
             ModelLocator.FireProhibitionModel = new CustomPlace { Title = "Oslo", Lat = 59.9139, Lng = 10.7522 };
-            var lines = OverviewSteps.Lines(phone.Host.Run("go " + Constants.Routes.FireProhibition));
+            var lines = Steps.Lines(phone.Host.Run("go " + Constants.Routes.FireProhibition), "== ");
 
             Assert.IsType<FireProhibitionPage>(phone.Host.CurrentPage);
             Assert.Contains(AppResources.could_not_fetch_risk, lines);
@@ -66,7 +66,7 @@ public class FireProhibitionTests(PhoneFixture phone)
         }
         finally
         {
-            OverviewSteps.BackTo<OverviewPage>(phone.Host);
+            Steps.Home(phone.Host, Constants.Routes.OverviewTab);
         }
     }
 

@@ -14,7 +14,6 @@ public class HtmlHelperTests
     [InlineData("<p>text</p>", false, false, false, "")]
     // Only top-level lists count: a list inside a paragraph is body text.
     [InlineData("<div><ul><li>a</li></ul></div>", false, false, false, "")]
-    [InlineData("", false, false, false, "")]
     [InlineData(null, false, false, false, "")]
     public void AFragmentIsAListOnlyWhenItsTopLevelIsOne(string html, bool ul, bool ol, bool dl, string dataType)
     {

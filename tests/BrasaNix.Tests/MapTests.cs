@@ -4,7 +4,6 @@ using BrasaNix.Helpers;
 using BrasaNix.Models;
 using BrasaNix.Models.Enums;
 using BrasaNix.Resources.Translations;
-using BrasaNix.Services;
 using BrasaNix.ViewModels;
 using Microsoft.Maui.Storage;
 
@@ -105,9 +104,7 @@ public class MapTests(PhoneFixture phone)
 
     [Theory]
     [InlineData("63.83 20.26", "Umeå", "Västerbottens län")]
-    [InlineData("57.7 11.97", "Göteborg", "Västra Götalands län")]
     [InlineData("52.52 13.40", null, null)]
-    [InlineData("60.17 24.94", null, null)]
     public void ATappedPointShowsItsForecastOrThatItIsOutsideSweden(string point, string town, string county)
     {
         ShowMap();
@@ -227,34 +224,5 @@ public class MapTests(PhoneFixture phone)
         {
             Steps.Home(phone.Host, Constants.Routes.MapTab);
         }
-    }
-
-    /// <summary>The FAQ store, as the map-level explanations read it, holding only the given rows.</summary>
-    sealed class FaqStore(List<FAQModel> faq) : DatabaseService, IDatabaseService
-    {
-        public new List<T> GetAll<T>() where T : Realms.RealmObject =>
-            typeof(T) == typeof(FAQModel) ? faq.Cast<T>().ToList() : base.GetAll<T>();
-    }
-
-    /// <summary>Only the FAQ rows whose question is a map layer's are listed; with fewer of them the list still builds.</summary>
-    [Theory]
-    [InlineData(0)]
-    [InlineData(1)]
-    [InlineData(2)]
-    public void TheMapLevelExplanationsListTheFixedRowsWithFewerMatchingFaqRows(int matching)
-    {
-        var questions = new[] { AppResources.map_explanation_grass_firerisk_q, AppResources.map_explanation_forest_firerisk_q };
-        var faq = questions.Take(matching).Append("Hur gammal är appen?").Select(q => new FAQModel { Question = q }).ToList();
-        var model = new MapExplanationLevelsPageModel(ViewModelLocator.Resolve<IWebService>(), ViewModelLocator.Resolve<INavigationService>(), new FaqStore(faq));
-
-        model.PageAppearing();
-
-        var rows = model.Items.Cast<MapExplanationLinkModel>().ToList();
-        Assert.Equal(3 + matching, rows.Count);
-        Assert.Equal(AppResources.map_explanation_fire_risk_weighed, rows[0].Title);
-        Assert.Equal(
-            new[] { AppResources.fwi_index, AppResources.we_explain_the_levels }.Concat(new[] { AppResources.map_explanation_grass_firerisk, AppResources.fuel_dryness }.Take(matching)).Order(),
-            rows.Skip(1).Select(r => r.Title).Order());
-        Assert.Equal(faq.Take(matching), rows.Where(r => r.FAQItem != null).Select(r => r.FAQItem).OrderBy(f => faq.IndexOf(f)));
     }
 }

@@ -8,31 +8,6 @@ namespace BrasaNix.Tests;
 [Collection("phone")]
 public class MoreTests(PhoneFixture phone)
 {
-    /// <summary>What the phone prints (links opened, e-mails, toasts) while the command runs, then the screen.</summary>
-    internal static string RunAndListen(PhoneFixture phone, string command)
-    {
-        var old = Console.Out;
-        var said = new StringWriter();
-        Console.SetOut(said);
-        try
-        {
-            var screen = phone.Host.Run(command);
-            return said + screen;
-        }
-        finally
-        {
-            Console.SetOut(old);
-        }
-    }
-
-    /// <summary>Goes to the More tab and back to its first page.</summary>
-    internal static string MoreTab(PhoneFixture phone)
-    {
-        phone.Host.Run("tab Mer");
-        for (var i = 0; i < 5 && phone.Host.Shell.CurrentItem.CurrentItem.Stack.Count > 1; i++) phone.Host.Run("back");
-        return phone.Host.Run("tab Mer");
-    }
-
     /// <summary>A copy of the shared app's data folder, to start the phone anew on what it has stored.</summary>
     internal static string CopyData(PhoneFixture phone)
     {
@@ -50,7 +25,7 @@ public class MoreTests(PhoneFixture phone)
     public void MoreTabOpensAboutWithTheVersionAndItsLink()
     {
         phone.Host.Run("back");
-        var screen = MoreTab(phone);
+        var screen = Steps.Home(phone.Host, Constants.Routes.MoreTab);
         Assert.Contains("== MoreTabPage", screen);
         Assert.Contains("Om appen", screen);
         Assert.Contains("Inställningar", screen);
@@ -63,12 +38,12 @@ public class MoreTests(PhoneFixture phone)
             Assert.IsType<AboutPage>(phone.Host.CurrentPage);
             Assert.Contains($"Version: {VersionTracking.CurrentVersion} ({VersionTracking.CurrentBuild})", screen);
 
-            var said = RunAndListen(phone, "tap " + AppResources.more_about_app_link_text);
+            var said = Steps.Printed(phone.Host, "tap " + AppResources.more_about_app_link_text);
             Assert.Contains("[open] " + AppResources.more_about_app_link, said);
         }
         finally
         {
-            MoreTab(phone);
+            Steps.Home(phone.Host, Constants.Routes.MoreTab);
         }
     }
 
@@ -80,19 +55,19 @@ public class MoreTests(PhoneFixture phone)
     public void AboutAppLinksOpenTheirPages(string row, string address)
     {
         phone.Host.Run("back");
-        MoreTab(phone);
+        Steps.Home(phone.Host, Constants.Routes.MoreTab);
         try
         {
             phone.Host.Run("tap Om appen");
 
-            var said = RunAndListen(phone, "tap " + row);
+            var said = Steps.Printed(phone.Host, "tap " + row);
 
             Assert.Contains("[open] " + address, said);
             Assert.IsType<AboutTabPage>(phone.Host.CurrentPage);
         }
         finally
         {
-            MoreTab(phone);
+            Steps.Home(phone.Host, Constants.Routes.MoreTab);
         }
     }
 
@@ -100,25 +75,25 @@ public class MoreTests(PhoneFixture phone)
     public void ContactComposesAnEmailAndFeedbackRefusesAnEmptyMessage()
     {
         phone.Host.Run("back");
-        MoreTab(phone);
+        Steps.Home(phone.Host, Constants.Routes.MoreTab);
         try
         {
             phone.Host.Run("tap Om appen");
             phone.Host.Run("tap Kontakt");
-            var said = RunAndListen(phone, "tap " + AppResources.brasanix_email);
+            var said = Steps.Printed(phone.Host, "tap " + AppResources.brasanix_email);
             Assert.Contains("[email] " + AppResources.brasanix_email, said);
 
             var screen = phone.Host.Run("tap Skicka synpunkter");
             Assert.Contains("== FeedbackPage", screen);
             Assert.DoesNotContain(AppResources.Feedback_empty_form, screen);
 
-            screen = RunAndListen(phone, "tap Skicka");
+            screen = Steps.Printed(phone.Host, "tap Skicka");
             Assert.Contains(AppResources.Feedback_empty_form, screen);
             Assert.DoesNotContain("[toast]", screen);
             Assert.IsType<FeedbackPage>(phone.Host.CurrentPage);
 
             phone.Host.Run("type " + AppResources.Feedback_placeholder + " Kartan är jättebra!");
-            said = RunAndListen(phone, "tap Skicka");
+            said = Steps.Printed(phone.Host, "tap Skicka");
             Assert.Contains("[toast] " + AppResources.Feedback_sent_success, said);
             Assert.DoesNotContain(AppResources.Feedback_empty_form, said);
             for (var wait = 0; wait < 40 && phone.Host.CurrentPage is FeedbackPage; wait++) Thread.Sleep(100);
@@ -126,7 +101,7 @@ public class MoreTests(PhoneFixture phone)
         }
         finally
         {
-            MoreTab(phone);
+            Steps.Home(phone.Host, Constants.Routes.MoreTab);
         }
     }
 }

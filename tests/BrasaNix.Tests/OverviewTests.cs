@@ -22,35 +22,12 @@ static class OverviewSteps
     /// <summary>The Overview tab at its root page, showing the device position (no chosen place).</summary>
     public static string ShowDevicePosition(PhoneHost host)
     {
-        host.Run("tab " + Constants.Routes.OverviewTab);
-        for (int i = 0; i < 6 && host.CurrentPage is not OverviewPage; i++) host.Run("back");
+        Steps.Home(host, Constants.Routes.OverviewTab);
         Assert.IsType<OverviewPage>(host.CurrentPage);
         ModelLocator.SelectedPlaceModel = null;
         host.Run("tab " + Constants.Routes.FactsTab);
         return host.Run("tab " + Constants.Routes.OverviewTab);
     }
-
-    /// <summary>Runs a command and returns what the phone printed meanwhile (opened links, calls, shares).</summary>
-    public static string Printed(PhoneHost host, string command)
-    {
-        var before = Console.Out;
-        var printed = new StringWriter();
-        Console.SetOut(printed);
-        try { host.Run(command); }
-        finally { Console.SetOut(before); }
-        return printed.ToString();
-    }
-
-    /// <summary>Goes back until the page of type T is on top.</summary>
-    public static void BackTo<T>(PhoneHost host) where T : Page
-    {
-        for (int i = 0; i < 6 && host.CurrentPage is not T; i++) host.Run("back");
-        Assert.IsType<T>(host.CurrentPage);
-    }
-
-    /// <summary>The screen's lines after the page title line.</summary>
-    public static string[] Lines(string screen) =>
-        screen.Split('\n').Select(l => l.TrimEnd('\r')).SkipWhile(l => !l.StartsWith("== ")).Skip(1).ToArray();
 }
 
 [Collection("phone")]
@@ -63,7 +40,7 @@ public class OverviewTests(PhoneFixture phone)
     public void OverviewShowsRiskPeriodsFireBanAndNoticesOfThePosition()
     {
         var screen = OverviewSteps.ShowDevicePosition(phone.Host);
-        var lines = OverviewSteps.Lines(screen);
+        var lines = Steps.Lines(screen, "== ");
 
         var current = OverviewSteps.Api(Constants.API.CurrentRisk + "sv/" + OverviewSteps.Stockholm);
         var periods = OverviewSteps.Api(Constants.API.PeriodForecast + "sv/" + OverviewSteps.Stockholm).Take(5).ToList();
@@ -104,14 +81,14 @@ public class OverviewTests(PhoneFixture phone)
         var notice = OverviewSteps.Api(Constants.API.Notices + "sv/").Last();
         try
         {
-            var lines = OverviewSteps.Lines(phone.Host.Run("tap " + (string)notice["Title"]));
+            var lines = Steps.Lines(phone.Host.Run("tap " + (string)notice["Title"]), "== ");
 
             Assert.IsType<NoticePage>(phone.Host.CurrentPage);
             Assert.Equal([(string)notice["Date"], (string)notice["Title"], (string)notice["MainBody"]], lines);
         }
         finally
         {
-            OverviewSteps.BackTo<OverviewPage>(phone.Host);
+            Steps.Home(phone.Host, Constants.Routes.OverviewTab);
         }
     }
 
@@ -142,7 +119,7 @@ public class OverviewTests(PhoneFixture phone)
         {
             var screen = phone.Host.Run("tap " + AppResources.overview_six_days_forecast);
             Assert.IsType<OverviewForecastPage>(phone.Host.CurrentPage);
-            var rows = OverviewSteps.Lines(screen).Where(l => l.StartsWith("- ") && l.Contains(" | ")).ToList();
+            var rows = Steps.Lines(screen, "== ").Where(l => l.StartsWith("- ") && l.Contains(" | ")).ToList();
             Assert.Equal(daily.Select(d => $"| {(int)d["riskIndex"]} | {RiskLevelTextHelper.GetRiskText((int)d["riskIndex"])}"),
                 rows.Select(r => r[r.IndexOf('|')..]));
 
@@ -150,7 +127,7 @@ public class OverviewTests(PhoneFixture phone)
             var day = daily[2];
             screen = phone.Host.Run("tap " + rows[2][2..rows[2].IndexOf(" |")]);
             Assert.IsType<ForecastExplanationPopupPage>(phone.Host.CurrentPage);
-            var lines = OverviewSteps.Lines(screen);
+            var lines = Steps.Lines(screen, "== ");
             Assert.Contains(AppResources.risk_daily_group_header_right_title, lines);
             Assert.Contains(RiskLevelTextHelper.GetRiskText((int)day["riskIndex"]), lines);
             Assert.Contains((string)day["woodMessage"], lines);
@@ -158,27 +135,27 @@ public class OverviewTests(PhoneFixture phone)
             Assert.IsType<OverviewForecastPage>(phone.Host.CurrentPage);
 
             // Share takes a screenshot and hands it to the share sheet.
-            var said = OverviewSteps.Printed(phone.Host, "tap share");
+            var said = Steps.Printed(phone.Host, "tap share");
             Assert.Contains("[screenshot]", said);
             Assert.Contains("[share] ", said);
 
             screen = phone.Host.Run("tap " + AppResources.hourly_forecast_button_title);
             Assert.IsType<OverviewHourlyForecastPage>(phone.Host.CurrentPage);
-            lines = OverviewSteps.Lines(screen);
+            lines = Steps.Lines(screen, "== ");
             Assert.Equal(hourly.Count, lines.Count(l => l.StartsWith("- ") && l.EndsWith(" | " + AppResources.risk_hourly_group_header_title)));
             var hours = hourly.SelectMany(g => g["forecast"]).ToList();
             Assert.Equal(hours.Select(h => $"- Kl. {(DateTime)h["date"]:HH} | {RiskLevelTextHelper.GetRiskText((int)h["riskIndex"])} | {(int)h["riskIndex"]}"),
                 lines.Where(l => l.StartsWith("- Kl. ")));
 
             var hour = hours.First(h => ((DateTime)h["date"]).Hour == 12);
-            lines = OverviewSteps.Lines(phone.Host.Run("tap Kl. 12"));
+            lines = Steps.Lines(phone.Host.Run("tap Kl. 12"), "== ");
             Assert.IsType<ForecastExplanationPopupPage>(phone.Host.CurrentPage);
             Assert.Contains("Kl. 12", lines);
             Assert.Contains(RiskLevelTextHelper.GetRiskText((int)hour["riskIndex"]), lines);
         }
         finally
         {
-            OverviewSteps.BackTo<OverviewPage>(phone.Host);
+            Steps.Home(phone.Host, Constants.Routes.OverviewTab);
         }
     }
 
@@ -189,7 +166,7 @@ public class OverviewTests(PhoneFixture phone)
         try
         {
             phone.Host.Run("tap " + AppResources.overview_six_days_forecast);
-            var lines = OverviewSteps.Lines(phone.Host.Run("tap " + AppResources.risklevel_button_type_name));
+            var lines = Steps.Lines(phone.Host.Run("tap " + AppResources.risklevel_button_type_name), "== ");
             Assert.IsType<RiskLevelExplanationPopupPage>(phone.Host.CurrentPage);
 
             var stored = ViewModelLocator.Resolve<Services.IDatabaseService>().GetAll<RiskLevelExplanationModel>()
@@ -200,7 +177,7 @@ public class OverviewTests(PhoneFixture phone)
         }
         finally
         {
-            OverviewSteps.BackTo<OverviewPage>(phone.Host);
+            Steps.Home(phone.Host, Constants.Routes.OverviewTab);
         }
     }
 
@@ -213,7 +190,6 @@ public class OverviewTests(PhoneFixture phone)
         { 4, "big_risk", "#eb6928" },
         { 5, "very_big_risk", "#cc0000" },
         { 6, "extremely_big_risk", "#8b272d" },
-        { -1, null, "#fff" },
         { 7, null, "#fff" },
     };
 

@@ -3,35 +3,8 @@ using BrasaNix.Models;
 using BrasaNix.Resources.Translations;
 using BrasaNix.Services;
 using BrasaNix.ViewModels;
-using Phone;
 
 namespace BrasaNix.Tests;
-
-/// <summary>Steps the search, favourite and map tests share: a known screen to start from, and the app's store.</summary>
-static class Steps
-{
-    public static IDatabaseService Db => ViewModelLocator.Resolve<IDatabaseService>();
-
-    /// <summary>Shows the tab's own page: modal pages and pages pushed in the tab are closed.</summary>
-    public static string Home(PhoneHost host, string tabRoute)
-    {
-        var screen = host.Run("tab " + tabRoute);
-        for (int i = 0; i < 6 && (host.Shell.Navigation.ModalStack.Count > 0 || host.Shell.CurrentItem.CurrentItem.Stack.Count > 1); i++)
-            screen = host.Run("back");
-        return screen;
-    }
-
-    /// <summary>The lines of a screen between two lines starting so (the end line excluded).</summary>
-    public static List<string> Lines(string screen, string from, string to = null)
-    {
-        var lines = screen.Split('\n').Select(l => l.Trim()).ToList();
-        var start = lines.FindIndex(l => l.StartsWith(from));
-        if (start < 0) return [];
-        var rest = lines.Skip(start + 1).ToList();
-        var end = to == null ? -1 : rest.FindIndex(l => l.StartsWith(to));
-        return end < 0 ? rest : rest.Take(end).ToList();
-    }
-}
 
 [Collection("phone")]
 public class SearchTests(PhoneFixture phone)

@@ -19,7 +19,7 @@ public class SettingsTests(PhoneFixture phone)
     string Settings()
     {
         phone.Host.Run("back");
-        MoreTests.MoreTab(phone);
+        Steps.Home(phone.Host, Constants.Routes.MoreTab);
         return phone.Host.Run("tap Inställningar");
     }
 
@@ -84,7 +84,7 @@ public class SettingsTests(PhoneFixture phone)
         finally
         {
             Preferences.Remove(Constants.Preferences.StartTabRoute);
-            MoreTests.MoreTab(phone);
+            Steps.Home(phone.Host, Constants.Routes.MoreTab);
             if (copy != null) Directory.Delete(copy, true);
         }
     }
@@ -112,7 +112,7 @@ public class SettingsTests(PhoneFixture phone)
             Preferences.Remove(Constants.Preferences.ShowFavoritesOnMap);
             OnUi(() => { db.RemoveFavorite("test-map-pin"); return 0; });
             phone.Host.Run("tab Karta");
-            MoreTests.MoreTab(phone);
+            Steps.Home(phone.Host, Constants.Routes.MoreTab);
         }
     }
 
@@ -142,7 +142,7 @@ public class SettingsTests(PhoneFixture phone)
         finally
         {
             Preferences.Remove(Constants.Preferences.GoToMyPositionOnMap);
-            MoreTests.MoreTab(phone);
+            Steps.Home(phone.Host, Constants.Routes.MoreTab);
         }
     }
 }

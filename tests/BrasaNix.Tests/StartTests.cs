@@ -31,7 +31,7 @@ public class StartTests(PhoneFixture phone)
     [Fact]
     public void StartOnASwedishSystemStoresTheContentInSwedish()
     {
-        Home();
+        Steps.Home(phone.Host, Constants.Routes.OverviewTab);
         var screen = phone.Host.Run("tab Fakta");
 
         Assert.StartsWith("tabs: Översikt | Karta | Favoriter | *Fakta | Mer", screen);
@@ -82,7 +82,7 @@ public class StartTests(PhoneFixture phone)
     [Fact]
     public void OnboardingClosesFromItsButtonAndFromASwipeBackToTheStart()
     {
-        Home();
+        Steps.Home(phone.Host, Constants.Routes.OverviewTab);
 
         var opened = phone.Host.Run($"go {Constants.Routes.Onboarding}");
         Assert.Contains("== modal OnboardingPage ==", opened);
@@ -102,7 +102,7 @@ public class StartTests(PhoneFixture phone)
     [Fact]
     public void NetworkLossSwapsToTheOfflineShellAndBack()
     {
-        Home();
+        Steps.Home(phone.Host, Constants.Routes.OverviewTab);
         try
         {
             phone.Host.Run("offline");
@@ -125,12 +125,11 @@ public class StartTests(PhoneFixture phone)
         }
     }
 
+    /// <summary>A chosen start tab is shown at the next start (SettingsTests); an unknown or missing one falls back to the overview.</summary>
     [Theory]
-    [InlineData("map", "map")]
-    [InlineData("favorites", "favorites")]
-    [InlineData("nowhere", "overview")]
-    [InlineData(null, "overview")]
-    public void TheShellOpensOnTheStartTabOfThePreference(string startTab, string shown)
+    [InlineData("nowhere")]
+    [InlineData(null)]
+    public void TheShellOpensOnTheOverviewWithoutAKnownStartTab(string startTab)
     {
         try
         {
@@ -140,7 +139,7 @@ public class StartTests(PhoneFixture phone)
             string route = null;
             OnUi(() => route = new BrasaNix.Navigation.AppShell().CurrentItem.CurrentItem.Route);
 
-            Assert.Equal(shown, route);
+            Assert.Equal(Constants.Routes.OverviewTab, route);
         }
         finally
         {
@@ -162,7 +161,7 @@ public class StartTests(PhoneFixture phone)
     [MemberData(nameof(Stamps))]
     public void ContentIsFetchedAgainWhenTheStampIsOldOrInAnotherLanguage(int daysAgo, string language, bool fetched)
     {
-        Home();
+        Steps.Home(phone.Host, Constants.Routes.OverviewTab);
         var db = ViewModelLocator.Resolve<IDatabaseService>();
         try
         {
@@ -191,13 +190,4 @@ public class StartTests(PhoneFixture phone)
             phone.Host.Run("show");
         }
     }
-
-    /// <summary>The overview tab with no modal page over it.</summary>
-    void Home()
-    {
-        for (int i = 0; i < 5 && phone.Host.Window.Page.Navigation.ModalStack.Count > 0; i++)
-            phone.Host.Run("back");
-        phone.Host.Run("tab Översikt");
-    }
-
 }

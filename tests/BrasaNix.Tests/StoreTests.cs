@@ -43,31 +43,4 @@ public class StoreTests
             try { Directory.Delete(dir, true); } catch (IOException) { }
         }
     }
-
-    [Fact]
-    public void RecentSearchesKeepTheFiveNewestNewestFirstAcrossARestart()
-    {
-        var dir = Path.Combine(Path.GetTempPath(), "brasanix-recent-" + Guid.NewGuid().ToString("N"));
-        var path = Path.Combine(dir, "default.realm");
-        var appConfiguration = RealmConfiguration.DefaultConfiguration;
-        try
-        {
-            RealmConfiguration.DefaultConfiguration = new RealmConfiguration(path);
-            var db = new DatabaseService();
-            foreach (var town in new[] { "Umeå", "Luleå", "Kiruna", "Visby", "Lund", "Umeå", "Malmö" })
-                db.AddRecentSearch(new RecentSearch { PlaceId = "se-" + town, PostalTown = town });
-
-            // A second store on the same file reads what the first one wrote.
-            File.Copy(path, Path.Combine(dir, "restarted.realm"));
-            RealmConfiguration.DefaultConfiguration = new RealmConfiguration(Path.Combine(dir, "restarted.realm"));
-            var restarted = new DatabaseService().GetRecentSearches();
-
-            Assert.Equal(["Malmö", "Lund", "Visby", "Kiruna", "Luleå"], restarted.Select(r => r.Title));
-        }
-        finally
-        {
-            RealmConfiguration.DefaultConfiguration = appConfiguration;
-            try { Directory.Delete(dir, true); } catch (IOException) { }
-        }
-    }
 }

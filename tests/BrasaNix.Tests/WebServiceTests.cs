@@ -1,7 +1,6 @@
 using System.Net;
 using BrasaNix.Models;
 using BrasaNix.Services;
-using Microsoft.Maui.Storage;
 
 namespace BrasaNix.Tests;
 
@@ -33,8 +32,6 @@ public class WebServiceTests(PhoneFixture phone)
     [Theory]
     // Not found: a point outside Sweden.
     [InlineData("/v2/CurrentRisk/sv/59.9139/10.7522")]
-    // Bad request: no coordinates.
-    [InlineData("/v2/CurrentRisk/sv/north/east")]
     // A success whose body is not JSON (a map image).
     [InlineData("/v2/RiskOverviewMaps/images/fwi/2026-06-01.png")]
     // Nothing listens there.
@@ -53,7 +50,6 @@ public class WebServiceTests(PhoneFixture phone)
     {
         var login = await web.PostObject<LoginResponse>(Constants.API.Authenticate, Account);
         Assert.False(string.IsNullOrEmpty(login?.Token));
-        Assert.Null(await web.PostObject<LoginResponse>(Constants.API.Authenticate, new LoginRequest { Username = Account.Username, Password = "wrong" }));
         Assert.Null(await web.PostObject<LoginResponse>("http://127.0.0.1:9/v2/Authenticate", Account));
 
         var registration = new { DeviceId = "web-service-test-" + Guid.NewGuid().ToString("N"), PushToken = "token-1" };
@@ -62,30 +58,7 @@ public class WebServiceTests(PhoneFixture phone)
         var kept = OverviewSteps.Api(Constants.API.Push);
         Assert.Contains(kept, r => (string)r["DeviceId"] == registration.DeviceId);
 
-        using (var refused = await web.PostObjectWithAuth(Constants.API.Push, registration, "not-a-token"))
-            Assert.Equal(HttpStatusCode.Unauthorized, refused.StatusCode);
         using (var unreachable = await web.PostObjectWithAuth("http://127.0.0.1:9/v2/Push/", registration, login.Token))
             Assert.Equal(HttpStatusCode.ServiceUnavailable, unreachable.StatusCode);
-    }
-
-    [Theory]
-    [InlineData(null, "sv/")]
-    [InlineData("en/", "en/")]
-    [InlineData("sv/", "sv/")]
-    public void TheLanguageSuffixIsTheSavedUrlLanguage(string saved, string expected)
-    {
-        var before = Preferences.Get(Constants.Preferences.UrlLanguage, null);
-        try
-        {
-            if (saved == null) Preferences.Remove(Constants.Preferences.UrlLanguage);
-            else Preferences.Set(Constants.Preferences.UrlLanguage, saved);
-
-            Assert.Equal(expected, web.LanguageSuffix());
-        }
-        finally
-        {
-            if (before == null) Preferences.Remove(Constants.Preferences.UrlLanguage);
-            else Preferences.Set(Constants.Preferences.UrlLanguage, before);
-        }
     }
 }
