@@ -117,8 +117,7 @@ public class MapTests(PhoneFixture phone)
             Assert.Equal(town == null, screen.Contains(AppResources.no_data_for_place));
             if (town != null)
             {
-                var current = new HttpClient().GetStringAsync($"{TestApi.Url}/v2/CurrentRisk/sv/{point.Replace(' ', '/')}").Result;
-                var risk = System.Text.Json.JsonDocument.Parse(current).RootElement.GetProperty("forecast").GetProperty("riskIndex").GetInt32();
+                var risk = (int)OverviewSteps.Api(Constants.API.CurrentRisk + "sv/" + point.Replace(' ', '/'))["forecast"]["riskIndex"];
                 Assert.Equal(town, page.CurrentPlace.PostalTown);
                 Assert.Contains(county, screen);
                 Assert.Equal(risk, page.CurrentRisk.Forecast.RiskIndex);

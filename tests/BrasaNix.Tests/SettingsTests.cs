@@ -1,5 +1,4 @@
 using static BrasaNix.Tests.PhoneFixture;
-using System.Net.Http.Json;
 using BrasaNix.Helpers;
 using BrasaNix.Messages;
 using BrasaNix.Models;
@@ -27,7 +26,7 @@ public class SettingsTests(PhoneFixture phone)
         OnUi(() => ViewModelLocator.Resolve<IDatabaseService>().GetAll<FAQModel>().Select(f => f.Title).ToList());
 
     static List<string> ApiFaqTitles(string language) =>
-        new HttpClient().GetFromJsonAsync<List<FAQModel>>($"{TestApi.Url}/v2/FAQ/{language}/").Result.Select(f => f.Title).ToList();
+        OverviewSteps.Api(Constants.API.FAQ + language + "/").Select(f => (string)f["Title"]).ToList();
 
     [Fact]
     public void SwitchingToEnglishStoresItTellsTheAppAndFetchesTheContentInEnglish()
