@@ -14,8 +14,11 @@ public partial class PeriodForecastTableView : ContentView
     /// The list is observable, so adding or removing items updates the rows. When it is empty, the
     /// "no data" text shows instead.
     /// </summary>
-    public ObservableCollection<PeriodForecastModel> RiskForecasts { get; } =
-        new ObservableCollection<PeriodForecastModel>();
+    public ObservableCollection<PeriodForecastModel> RiskForecasts
+    {
+        get => (ObservableCollection<PeriodForecastModel>)GetValue(RiskForecastsProperty);
+        set => SetValue(RiskForecastsProperty, value);
+    }
 
     public static readonly BindableProperty RiskForecastsProperty =
         BindableProperty.Create("RiskForecasts", typeof(ObservableCollection<PeriodForecastModel>),

@@ -22,9 +22,10 @@ public partial class StartTabSelectorView
 
     static void OnSelectedPropertyChanged(BindableObject bindable, object? oldValue, object? newValue)
     {
-        // The first assignment from the initial restore has a null old value and is not saved, so
-        // only later user picks are written to preferences.
-        if (oldValue is null || oldValue.Equals(newValue))
+        // A first assignment has a null old value. With no saved route it is the initial restore
+        // and is not saved; with one, it is the restore of that route or a pick after a route that
+        // matched no tab, and is saved.
+        if (oldValue is null ? !Preferences.ContainsKey(PreferenceKey) : oldValue.Equals(newValue))
             return;
 
         if (newValue is ShellSection section)

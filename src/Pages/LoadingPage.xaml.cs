@@ -27,15 +27,16 @@ public partial class LoadingPage : IRecipient<ErrorAccessingDatabaseMessage>
         base.OnAppearing();
         LoadingAI.IsRunning = true;
 
-        // ErrorMessage is async void and not awaited, so its popup opens while the animation, data
-        // load and navigation below carry on.
+        // Offline, ErrorMessage's popup lets the user retry the load once the device is online.
         if (OfflineNotification() == false)
         {
-            ErrorMessage();
-
             await AppearingAnimation(this);
             await SetupState.LoadData();
             await _routeService.NavigateTo(AppRoutes.ToHome);
+        }
+        else
+        {
+            ErrorMessage();
         }
 
         LoadingAI.IsRunning = false;
@@ -43,7 +44,7 @@ public partial class LoadingPage : IRecipient<ErrorAccessingDatabaseMessage>
 
     /// <summary>
     /// Returns true when there is no internet, after showing the warning toast. OnAppearing then
-    /// skips loading and only stops the spinner.
+    /// skips loading, shows the error popup and stops the spinner.
     /// </summary>
     private static bool OfflineNotification()
     {

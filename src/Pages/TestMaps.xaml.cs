@@ -57,12 +57,14 @@ public partial class TestMaps
                 case "updateMap":
                 {
                     // The _loading flag stops a tick from starting while the previous update is
-                    // still awaiting the location or the script.
+                    // still awaiting the script.
                     if (_loading || !_isTracking)
                         break;
                     
+                    // The location is read before the flag is set, or it would always be the
+                    // last known one.
+                    (var lat, var lng, _currentBearing) = await GetCurrentLocation();
                     _loading = true;
-                    var (lat,lng, _bearing) = await GetCurrentLocation();
                     
                     await MapView.WebView.EvaluateJavaScriptAsync(FormattableString.Invariant($"updateMap({lat}, {lng},{_currentBearing}, {_currentZoom})"));
                     _loading = false;
@@ -84,7 +86,11 @@ public partial class TestMaps
         return nextLocation;
     }
 
-    public void EnableTracking() => _isTracking = true;
+    public void EnableTracking()
+    {
+        _isTracking = true;
+        _locationTimer.Start();
+    }
 
     public void DisableTracking() => _isTracking = false;
 
@@ -157,13 +163,15 @@ public partial class TestMaps
         {
             MapView.WidthRequest = 275;
             MapView.HeightRequest = 275;
-            await MapView.WebView.EvaluateJavaScriptAsync("$('#tutorial-map').css('width', '100%'); $('#tutorial-map').css('height', '100%');");
+            if (MapView.WebView != null)
+                await MapView.WebView.EvaluateJavaScriptAsync("$('#tutorial-map').css('width', '100%'); $('#tutorial-map').css('height', '100%');");
         }
         else
         {
             MapView.WidthRequest = 0;
             MapView.HeightRequest = 0;
-            await MapView.WebView.EvaluateJavaScriptAsync("$('#tutorial-map').css('width', '0px'); $('#tutorial-map').css('height', '0px');");
+            if (MapView.WebView != null)
+                await MapView.WebView.EvaluateJavaScriptAsync("$('#tutorial-map').css('width', '0px'); $('#tutorial-map').css('height', '0px');");
         }
     }
 }

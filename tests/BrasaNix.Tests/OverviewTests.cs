@@ -65,6 +65,9 @@ public class OverviewTests(PhoneFixture phone)
         var table = string.Join("\n", periods.SelectMany(p => new[]
             { Hours(p), RiskLevelTextHelper.GetRiskText((int)p["forecast"]["riskIndex"]), ((int)p["forecast"]["riskIndex"]).ToString() }));
         Assert.Contains(table, string.Join("\n", lines));
+        // The table control holds the list its page binds to it.
+        var tableView = page.GetVisualTreeDescendants().OfType<Controls.PeriodForecastTableView>().Single();
+        Assert.Same(((ViewModels.OverviewPageModel)page.BindingContext).RiskForecasts, tableView.RiskForecasts);
 
         Assert.Contains((string)ban["status"], lines);
         Assert.Contains((string)ban["statusMessage"], lines);
