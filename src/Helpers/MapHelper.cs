@@ -16,7 +16,7 @@ public static class MapHelper
         BitmapDescriptor mapOverlayImage = null;
         try
         {
-            WebClient client = new WebClient();
+            using WebClient client = new WebClient();
             byte[] imageBytes = null;
             imageBytes ??= await client.DownloadDataTaskAsync(url);
             if (imageBytes != null)

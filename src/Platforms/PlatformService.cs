@@ -60,15 +60,15 @@ public class PlatformService : IPlatformService
         // screenshot replaces the previous one.
         Directory.CreateDirectory(localFolder);
         var filePath = Path.Combine(localFolder, "bu_screenshot.jpg");
-        // Requires a seekable stream with a known Length; the buffer is sized from it and a single
-        // Read fills it.
+        // Requires a seekable stream with a known Length; the buffer is sized from it and filled
+        // however many reads the stream takes.
         byte[] bytes = new byte[data.Length];
         using (var fs = new FileStream(filePath, FileMode.Create))
         {
             // The caller's stream is disposed here.
             using (data)
             {
-                data.Read(bytes, 0, (int)data.Length);
+                data.ReadExactly(bytes, 0, (int)data.Length);
             }
             int length = bytes.Length;
             fs.Write(bytes, 0, length);

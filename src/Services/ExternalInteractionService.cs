@@ -17,8 +17,8 @@ namespace BrasaNix.Services
 
         public async Task OpenURI(string uri)
         {
-            // An empty web uri means that if the app link fails, the fallback check fails too and
-            // the broken-link alert is shown.
+            // An empty web uri means that if the app link fails, there is no fallback and the
+            // broken-link alert is shown.
             await OpenAsync(uri, "");
         }
 
@@ -87,14 +87,15 @@ namespace BrasaNix.Services
 
             try
             {
-                // The native link is tried first, whatever CanOpenAsync returned. Only an
-                // exception leads to the web link.
-                await Launcher.OpenAsync(appUri);
+                // The native link is tried first, whatever CanOpenAsync returned. An exception or a
+                // launcher that reports failure leads to the web link.
+                if (!await Launcher.OpenAsync(appUri))
+                    throw new InvalidOperationException("Could not open " + appUri);
             }
             catch (Exception)
             {
                 // try opening the app store link/web uri
-                var canOpenExternalUri = await Launcher.CanOpenAsync(webUri);
+                var canOpenExternalUri = !string.IsNullOrEmpty(webUri) && await Launcher.CanOpenAsync(webUri);
                 if (canOpenExternalUri)
                 {
                     await Launcher.OpenAsync(webUri);

@@ -62,11 +62,22 @@ namespace BrasaNix.Services
         public async Task<PermissionStatus> RequestPermissionAsync()
         {
             var locationPermissionExplanationAcknowledged = Preferences.Get(Constants.Preferences.LocationPermissionExplanationAcknowledged, false);
-            // The popup is shown at most once, and only while permission is missing. The flag is
-            // saved after PushAsync, which may return before the popup closes.
+            // The popup is shown at most once, and only while permission is missing. PushAsync
+            // returns once it is shown, so the flag is saved and the system asked only after it
+            // has closed.
             if (!await HasUserGivenLocationPermission() && !locationPermissionExplanationAcknowledged)
             {
-                await _popupNavigation.PushAsync(new Views.PopupPage());
+                var popup = new Views.PopupPage();
+                var closed = new TaskCompletionSource();
+                void OnPopped(object sender, Mopups.Events.PopupNavigationEventArgs args)
+                {
+                    if (args.PopupPage == popup)
+                        closed.TrySetResult();
+                }
+                _popupNavigation.Popped += OnPopped;
+                await _popupNavigation.PushAsync(popup);
+                await closed.Task;
+                _popupNavigation.Popped -= OnPopped;
 
                 Preferences.Set(Constants.Preferences.LocationPermissionExplanationAcknowledged, true);
             }

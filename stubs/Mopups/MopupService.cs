@@ -1,5 +1,6 @@
 // Stand-in for the Mopups package (not served by any registry here): shows popups as modal pages of the
 // current window and keeps the stack of the ones it showed.
+using Mopups.Events;
 using Mopups.Interfaces;
 using Mopups.Pages;
 
@@ -12,6 +13,8 @@ public class MopupService : IPopupNavigation
     readonly List<PopupPage> popupStack = new();
 
     public IReadOnlyList<PopupPage> PopupStack => popupStack;
+
+    public event EventHandler<PopupNavigationEventArgs> Popped;
 
     static INavigation Navigation => Application.Current.Windows[0].Page.Navigation;
 
@@ -31,5 +34,6 @@ public class MopupService : IPopupNavigation
         // A popup already taken off the window (e.g. by the back button) is only forgotten.
         if (Navigation.ModalStack.LastOrDefault() == page)
             await Navigation.PopModalAsync(animate);
+        Popped?.Invoke(this, new PopupNavigationEventArgs(page));
     }
 }

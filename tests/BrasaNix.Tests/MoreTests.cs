@@ -1,4 +1,6 @@
+using BrasaNix.Helpers;
 using BrasaNix.Resources.Translations;
+using BrasaNix.Services;
 using BrasaNix.Views;
 using Microsoft.Maui.ApplicationModel;
 
@@ -69,6 +71,17 @@ public class MoreTests(PhoneFixture phone)
         {
             Steps.Home(phone.Host, Constants.Routes.MoreTab);
         }
+    }
+
+    [Fact]
+    public void ALinkThatNoAppOpensShowsTheBrokenLinkAlert()
+    {
+        Task opening = null;
+        var said = Steps.Printed(phone.Host, "answer OK",
+            () => opening = ViewModelLocator.Resolve<IExternalInteractionService>().OpenURI("ftp://ftp.example.org/karta.pdf"));
+
+        Assert.Contains("[alert] Bruten länk: Det gick inte att öppna länken [OK]", said);
+        Assert.True(opening.Wait(TimeSpan.FromSeconds(5)));
     }
 
     [Fact]

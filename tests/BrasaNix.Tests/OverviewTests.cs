@@ -258,7 +258,7 @@ public class OverviewStartTests
         try
         {
             var output = PhoneProcess.Run(data, new Dictionary<string, string> { ["PHONE_PERMISSION"] = "denied" },
-                "back", "tap Tillåt position", "answer Öppna inställningar");
+                "back", "tap Tillåt position", "tap " + AppResources.location_permission_explanation_popup_acknowledge, "answer Öppna inställningar");
 
             var start = output[..output.IndexOf("> tap Tillåt position", StringComparison.Ordinal)];
             var afterBack = start[start.LastIndexOf("== OverviewPage ==", StringComparison.Ordinal)..];
@@ -266,8 +266,10 @@ public class OverviewStartTests
             Assert.Contains("[Tillåt position]", afterBack);
             Assert.DoesNotContain("[Lägg till favorit]", afterBack);
 
-            // The first request explains why (once), asks, and on a refusal offers the phone's settings.
-            Assert.Contains("== popup PopupPage ==", output);
+            // The first request explains why (once), asks once that is read, and on a refusal offers the phone's settings.
+            var explained = output[output.IndexOf("> tap Tillåt position", StringComparison.Ordinal)..output.IndexOf("> tap " + AppResources.location_permission_explanation_popup_acknowledge, StringComparison.Ordinal)];
+            Assert.Contains("== popup PopupPage ==", explained);
+            Assert.DoesNotContain("[alert]", explained);
             Assert.Contains("[alert] Position saknas:", output);
             Assert.Contains("[intent] android.settings.APPLICATION_DETAILS_SETTINGS package:", output);
         }

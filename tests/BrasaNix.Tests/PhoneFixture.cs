@@ -62,14 +62,18 @@ static class Steps
         return end < 0 ? rest : rest.Take(end).ToList();
     }
 
-    /// <summary>What the phone prints (links opened, calls, shares, e-mails) while the command runs, then the screen.</summary>
-    public static string Printed(PhoneHost host, string command)
+    /// <summary>
+    /// What the phone prints (links opened, calls, shares, e-mails, alerts) while the command runs, then the
+    /// screen; work the app's own code starts, if given, runs on the UI thread first.
+    /// </summary>
+    public static string Printed(PhoneHost host, string command, Action work = null)
     {
         var before = Console.Out;
         var printed = new StringWriter();
         Console.SetOut(printed);
         try
         {
+            if (work != null) PhoneFixture.OnUi(work);
             var screen = host.Run(command);
             return printed + screen;
         }
