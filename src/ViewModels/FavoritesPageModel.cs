@@ -145,8 +145,14 @@ namespace BrasaNix.ViewModels
         /// grows with the number of places. Items is replaced only after all of them are fetched
         /// and sorted.
         /// </summary>
+        /// <summary>
+        /// Counts the fetches started, so that only the latest one sets Items.
+        /// </summary>
+        private int fetchCount;
+
         private async void FetchFavorites()
         {
+            var fetch = ++fetchCount;
             List<Favorite> favorites = databaseService.GetAll<Favorite>();
             List<FavoritePresentationModel> favoritePresentationModels = new List<FavoritePresentationModel>();
 
@@ -163,6 +169,10 @@ namespace BrasaNix.ViewModels
             }
 
             var favoritePresentationModelsSorted = await OrderByFavoriteSortOrder(favoritePresentationModels);
+            if (fetch != fetchCount)
+            {
+                return;
+            }
 
             // The sorter can hand back null, so an empty list is used instead and Items is never
             // set to null.

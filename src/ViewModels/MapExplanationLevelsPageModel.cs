@@ -115,9 +115,12 @@ namespace BrasaNix.ViewModels
                 FAQItem = null
             });
 
-            //Change the order of the list
-            Items.Move(3, 1);
-            Items.Move(2, 3);
+            //Change the order of the list; with no FAQ entry listed there is nothing to reorder
+            if (Items.Count > 3)
+            {
+                Items.Move(3, 1);
+                Items.Move(2, 3);
+            }
         }
         async Task OnItemSelected(MapExplanationLinkModel item)
         {

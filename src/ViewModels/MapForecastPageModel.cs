@@ -201,8 +201,8 @@ namespace BrasaNix.ViewModels
             // A null or empty result leaves the previous RiskForecasts in place.
             if (results != null && results.Count > 0)
             {
-                // Clear and Add modify the existing collection, so the RiskForecasts setter and
-                // its IsLastItem flag are not triggered here.
+                // Clear and Add modify the existing collection, so the RiskForecasts setter is
+                // not triggered here and the last item kept is flagged as it is added.
                 RiskForecasts.Clear();
                 foreach (var item in results)
                 {
@@ -215,6 +215,7 @@ namespace BrasaNix.ViewModels
                     {
                         break;
                     }
+                    item.Forecast.IsLastItem = counter == Math.Min(results.Count, 5) - 1;
                     RiskForecasts.Add(item);
                     counter++;
                 }

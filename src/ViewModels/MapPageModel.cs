@@ -377,8 +377,10 @@ public class MapPageModel : BaseViewModel
         mapClicked = true;
 
         // Only favourite pins carry a FavoriteMapPin tag, but this handler runs for any info
-        // window. A tap pin has a null Tag and would fail here.
+        // window. A tap pin has a null Tag and opens nothing.
         var favorite = e.Pin.Tag as FavoriteMapPin;
+        if (favorite == null)
+            return;
         IPlace selectedFavoritePlace = favorite.Favorite;
         ModelLocator.MapForecastLocation = new Microsoft.Maui.Devices.Sensors.Location(selectedFavoritePlace.Lat, selectedFavoritePlace.Lng);
         await this.navigationService.NavigateToAsync(Route.Forecast);
@@ -702,7 +704,7 @@ public class MapPageModel : BaseViewModel
                 }
                 // The daily spread layer uses its own legend text; every other layer uses the
                 // standard one.
-                LegendText = StateDailyForest ? AppResources.fwi_map_legend_text : AppResources.map_legend_text;
+                LegendText = selectedLayer == MapLayer.ForestFireSpreadDailyRisk ? AppResources.fwi_map_legend_text : AppResources.map_legend_text;
             }
         }
 

@@ -359,6 +359,9 @@ public class OverviewPageModel : BaseViewModel, IRecipient<ChangedLanguageMessag
                         break;
                     }
 
+                    // Added to the existing list, so the last one kept is flagged here, not by
+                    // the setter.
+                    riskForecast.Forecast.IsLastItem = index == Math.Min(riskForecastModels.Count, 5) - 1;
                     RiskForecasts.Add(riskForecast);
                     index++;
                 }

@@ -65,16 +65,13 @@ namespace BrasaNix.ViewModels
         /// </summary>
         private void OnPerformSearch(string query)
         {
-            // A null or empty query returns early, leaving the previous SearchResult and
-            // EmptySearchResult unchanged.
-            if (string.IsNullOrEmpty(query))
+            // A null, empty or whitespace-only query returns early, leaving the previous
+            // SearchResult and EmptySearchResult unchanged.
+            if (string.IsNullOrWhiteSpace(query))
             {
                 return;
             }
 
-            // Trimming happens after the empty check, so a whitespace-only query becomes empty,
-            // and an empty string is contained in every text, so it matches every item with a
-            // title.
             query = query.Trim();
 
             var activities = databaseService.GetAll<ActivityExplanationItemModel>()

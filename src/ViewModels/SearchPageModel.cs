@@ -25,6 +25,10 @@ public class SearchPageModel : BaseCollectionViewModel<TitleSection<object>>
     /// into one place session.
     /// </summary>
     private string _sessionToken = "";
+    /// <summary>
+    /// Counts the searches sent, so that only the answer to the latest one is listed.
+    /// </summary>
+    private int _searchCount;
     
     public ICommand CloseCommand =>
         new Command(async () => await Close());
@@ -136,8 +140,13 @@ public class SearchPageModel : BaseCollectionViewModel<TitleSection<object>>
             _sessionToken = TokenHelper.GenerateNewSessionToken();
         }
 
-        var autoCompleteQueryEndpoint = $"{Constants.API.GooglePlacesAutoComplete}{searchText}&components=country:SE&sensor=false&types=(cities)&sessiontoken={_sessionToken}&key=YOUR_GOOGLE_MAPS_API_KEY";
+        var search = ++_searchCount;
+        var autoCompleteQueryEndpoint = $"{Constants.API.GooglePlacesAutoComplete}{Uri.EscapeDataString(searchText)}&components=country:SE&sensor=false&types=(cities)&sessiontoken={_sessionToken}&key=YOUR_GOOGLE_MAPS_API_KEY";
         var googlePlacePredictions = await _webService.FetchObject<GooglePlacePredictions>(autoCompleteQueryEndpoint);
+        if (search != _searchCount)
+        {
+            return;
+        }
 
         // Assumes a non-null response with a non-null Predictions list.
         EmptySearchResult = googlePlacePredictions.Predictions.Count == 0;

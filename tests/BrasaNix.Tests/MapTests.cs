@@ -158,6 +158,13 @@ public class MapTests(PhoneFixture phone)
             Assert.Equal("Stugan", page.CurrentPlace.UserDefinedName);
             Assert.True(page.IsFavorite);
             Assert.Contains("Stugan", forecast);
+
+            // The tapped point's own pin is no favourite: its info window opens nothing.
+            var model = ShowMap();
+            var tapPin = Assert.Single(model.Map.Pins, p => p.Tag == null);
+            var said = Steps.Printed(phone.Host, "show", () => model.Map.SendInfoWindowClicked(tapPin));
+            Assert.DoesNotContain("[crash]", said);
+            Assert.IsType<Views.MapPage>(phone.Host.CurrentPage);
         }
         finally
         {
@@ -221,6 +228,29 @@ public class MapTests(PhoneFixture phone)
         }
         finally
         {
+            Steps.Home(phone.Host, Constants.Routes.MapTab);
+        }
+    }
+
+    [Fact]
+    public void TheMapLevelExplanationsOpenWhenNoStoredQuestionIsOneOfTheirs()
+    {
+        var faqs = Steps.Db.GetAll<FAQModel>();
+        var questions = faqs.Select(f => f.Question).ToList();
+        ShowMap();
+        try
+        {
+            Realms.Realm.GetInstance().Write(() => faqs.ForEach(f => f.Question += " (uppdaterad)"));
+            phone.Host.Run("tap " + AppResources.map_fab_layers);
+            var screen = Steps.Printed(phone.Host, "answer " + AppResources.map_datasource_option_explanation);
+
+            Assert.DoesNotContain("[crash]", screen);
+            var rows = Assert.IsType<MapExplanationLevelsPageModel>(phone.Host.CurrentPage.BindingContext).Items.Cast<MapExplanationLinkModel>().Select(r => r.Title);
+            Assert.Equal([AppResources.map_explanation_fire_risk_weighed, AppResources.fwi_index, AppResources.we_explain_the_levels], rows);
+        }
+        finally
+        {
+            Realms.Realm.GetInstance().Write(() => faqs.Zip(questions).ToList().ForEach(f => f.First.Question = f.Second));
             Steps.Home(phone.Host, Constants.Routes.MapTab);
         }
     }

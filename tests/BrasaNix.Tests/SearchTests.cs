@@ -64,6 +64,30 @@ public class SearchTests(PhoneFixture phone)
     }
 
     [Fact]
+    public void OnlyTheLatestOfSearchesSentTogetherIsListed()
+    {
+        Steps.Home(phone.Host, Constants.Routes.OverviewTab);
+        phone.Host.Run("tap " + AppResources.search_btn_placeholder);
+        try
+        {
+            var search = Assert.IsType<SearchPageModel>(phone.Host.CurrentPage.BindingContext);
+            var screen = Steps.Printed(phone.Host, "show", () =>
+            {
+                search.OnSearchCommand.Execute("Upp");
+                search.OnSearchCommand.Execute("Kir");
+            });
+
+            Assert.Single(search.Items);
+            Assert.Equal([Item("Kiruna")], Steps.Lines(screen, Item(AppResources.search_results)));
+            Assert.False(search.IsLoading);
+        }
+        finally
+        {
+            phone.Host.Run("back");
+        }
+    }
+
+    [Fact]
     public void RecentSearchesKeepTheFiveNewestNewestFirst()
     {
         var recent = ViewModelLocator.Resolve<IRecentSearchService>();
