@@ -141,15 +141,15 @@ namespace BrasaNix.ViewModels
         }
 
         /// <summary>
-        /// Fetches the current risk for every saved place one request at a time, so total time
-        /// grows with the number of places. Items is replaced only after all of them are fetched
-        /// and sorted.
-        /// </summary>
-        /// <summary>
         /// Counts the fetches started, so that only the latest one sets Items.
         /// </summary>
         private int fetchCount;
 
+        /// <summary>
+        /// Fetches the current risk for every saved place one request at a time, so total time
+        /// grows with the number of places. Items is replaced only after all of them are fetched
+        /// and sorted.
+        /// </summary>
         private async void FetchFavorites()
         {
             var fetch = ++fetchCount;
