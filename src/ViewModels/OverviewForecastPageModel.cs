@@ -50,8 +50,8 @@ namespace BrasaNix.ViewModels
         }
 
         /// <summary>
-        /// async void so the constructor can start the fetch; exceptions thrown by GetDailyForecast
-        /// are not observed by the caller.
+        /// async void so the constructor can start the fetch. A failed request does not throw:
+        /// FetchList gives an empty list, so the page shows no rows.
         /// </summary>
         private async void Configure()
         {
@@ -135,8 +135,8 @@ namespace BrasaNix.ViewModels
             // Clears the list first, so the page stays empty until the new fetch completes.
             Items.Clear();
             await GetDailyForecast();
-            // Stops the pull-to-refresh spinner only after the fetch; if the fetch throws, it
-            // keeps spinning.
+            // Stops the pull-to-refresh spinner only after the fetch; a failed request gives an
+            // empty list, so it stops then too.
             IsRefreshing = false;
         }
     }
