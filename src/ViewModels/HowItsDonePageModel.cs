@@ -30,8 +30,7 @@ public class HowItsDonePageModel : BaseCollectionViewModel<HowItsDoneModel>
     public override void PageAppearing()
     {
         base.PageAppearing();
-        // Despite its name, this loads the guide entries.
-        FetchFAQ();
+        FetchHowItsDone();
     }
 
     public override void PageDisappearing()
@@ -60,7 +59,7 @@ public class HowItsDonePageModel : BaseCollectionViewModel<HowItsDoneModel>
     /// The database comes first, then the web service when it is empty. Rows are copied into
     /// display models that carry a TitleTwo heading.
     /// </summary>
-    private async void FetchFAQ()
+    private async void FetchHowItsDone()
     {
         int count = 0;
 
@@ -90,7 +89,7 @@ public class HowItsDonePageModel : BaseCollectionViewModel<HowItsDoneModel>
         // Set when a row's title matches the translated barbecue text; count is that row's index,
         // and the row is moved to the top. The first row keeps the section heading and ends up
         // second after the move.
-        bool queimada = false;
+        bool barbecueFound = false;
         foreach (var item2 in itemsModel)
         {
             if (count == 0)
@@ -98,7 +97,7 @@ public class HowItsDonePageModel : BaseCollectionViewModel<HowItsDoneModel>
 
             if (item2.Title.Equals(AppResources.how_its_done_barbecue))
             {
-                queimada = true;
+                barbecueFound = true;
                 break;
             }
 
@@ -107,7 +106,7 @@ public class HowItsDonePageModel : BaseCollectionViewModel<HowItsDoneModel>
         }
         ItemsList = itemsModel;
 
-        if (queimada)
+        if (barbecueFound)
             ItemsList.Move(count, 0);
     }
     async Task OnItemSelected(HowItsDoneModModel item)
