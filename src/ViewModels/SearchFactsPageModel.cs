@@ -176,15 +176,15 @@ namespace BrasaNix.ViewModels
             // resultItem null.
             var resultItem = e.Item as FireFactSearchResult;
 
-            if (resultItem.Entity is ActivityExplanationItemModel item1)
+            if (resultItem.Entity is ActivityExplanationItemModel activity)
             {
                 // Activities are copied into a separate model holding only title, body and links,
                 // rather than passed as the stored object.
                 ModelLocator.ActivityExplanationMod = new ActivityExplanationModModel()
                 {
-                    Title = item1.Title,
-                    MainBody = item1.MainBody,
-                    LinkList = item1.LinkList
+                    Title = activity.Title,
+                    MainBody = activity.MainBody,
+                    LinkList = activity.LinkList
                 };
 
                 await navigationService.NavigateToAsync(Route.ActivityExplanationDetails, "");
@@ -195,30 +195,30 @@ namespace BrasaNix.ViewModels
                 // not passed on.
                 await navigationService.NavigateToAsync(Route.RiskLevelExplanation, "");
             }
-            else if (resultItem.Entity is FAQModel item3)
+            else if (resultItem.Entity is FAQModel faq)
             {
-                ModelLocator.FAQModel = item3;
+                ModelLocator.FAQModel = faq;
                 await navigationService.NavigateToAsync(Route.FAQDetail, "");
             }
-            else if (resultItem.Entity is DidYouKnowModel item4)
+            else if (resultItem.Entity is DidYouKnowModel didYouKnow)
             {
-                ModelLocator.DidYouKnowModel = item4;
+                ModelLocator.DidYouKnowModel = didYouKnow;
                 await navigationService.NavigateToAsync(Route.DidYouKnowDetail, "");
             }
-            else if (resultItem.Entity is MovieModel item5)
+            else if (resultItem.Entity is MovieModel movie)
             {
-                ModelLocator.MovieModel = item5;
+                ModelLocator.MovieModel = movie;
                 await navigationService.NavigateToAsync(Route.MoviesDetail, "");
             }
-            else if (resultItem.Entity is HowItsDoneModel item6)
+            else if (resultItem.Entity is HowItsDoneModel howItsDone)
             {
                 // Like activities, these entries are copied into a separate model with title, body
                 // and links only.
                 ModelLocator.HowItsDoneModModel = new HowItsDoneModModel()
                 {
-                    Title = item6.Title,
-                    MainBody = item6.MainBody,
-                    LinkList = item6.LinkList
+                    Title = howItsDone.Title,
+                    MainBody = howItsDone.MainBody,
+                    LinkList = howItsDone.LinkList
                 };
 
                 await navigationService.NavigateToAsync(Route.HowItsDoneDetail, "");
