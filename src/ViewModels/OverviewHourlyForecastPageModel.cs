@@ -52,7 +52,7 @@ namespace BrasaNix.ViewModels
 
             var models = await webService.FetchList<HourlyForecastModel>(url);
 
-            var section = new ObservableCollection<TitleSection<RiskForecastModel>>();
+            var sections = new ObservableCollection<TitleSection<RiskForecastModel>>();
 
             foreach (var model in models)
             {
@@ -66,12 +66,12 @@ namespace BrasaNix.ViewModels
                 // Last() throws if an entry has no forecasts.
                 forecastSection.Last().IsLastItem = true;
                 
-                section.Add(forecastSection);
+                sections.Add(forecastSection);
             }
 
             // Items is set once after all sections are built, so the view receives the complete
             // grouping in one change.
-            Items = section;
+            Items = sections;
         }
 
         public override void PageAppearing()

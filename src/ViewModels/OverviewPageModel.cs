@@ -35,7 +35,7 @@ public class OverviewPageModel : BaseViewModel, IRecipient<ChangedLanguageMessag
     private string favoriteName;
     private string favoriteIcon = Constants.SVG.Favorite;
     private bool isFavorite;
-    private string periodDate { get; set; } = AppResources.no_data_for_period ?? "";
+    private string shortDate { get; set; } = AppResources.no_data_for_period ?? "";
     private bool isLoading;
     private SnackbarOptions snackbarOpt = new SnackbarOptions();
     private TimeSpan duration = TimeSpan.FromSeconds(2);
@@ -220,10 +220,10 @@ public class OverviewPageModel : BaseViewModel, IRecipient<ChangedLanguageMessag
 
     public string ShortDate
     {
-        get => periodDate;
+        get => shortDate;
         set
         {
-            periodDate = value;
+            shortDate = value;
             OnPropertyChanged(nameof(ShortDate));
         }
     }

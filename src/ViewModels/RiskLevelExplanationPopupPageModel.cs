@@ -36,7 +36,7 @@ public class RiskLevelExplanationPopupPageModel : BaseCollectionViewModel<RiskLe
     /// </summary>
     private async void FetchRiskLevelExplanations()
     {
-        int errorCount = 0;
+        int errorIndex = 0;
 
         List<RiskLevelExplanationModel> storedRiskLevelExplanations = databaseService.GetAll<RiskLevelExplanationModel>();
 
@@ -55,10 +55,10 @@ public class RiskLevelExplanationPopupPageModel : BaseCollectionViewModel<RiskLe
         {
             if (item.RiskLevel == Constants.RiskLevel.Error)
             {
-                Items.RemoveAt(errorCount);
+                Items.RemoveAt(errorIndex);
                 break;
             }
-            errorCount++;
+            errorIndex++;
         }
     
         // Moving the last item to each index in turn reverses the list. For [a,b,c] this gives
