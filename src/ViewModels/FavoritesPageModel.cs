@@ -292,15 +292,15 @@ namespace BrasaNix.ViewModels
                     Snackbar.Make(AppResources.favorite_push_success, null, "OK", duration, snackbarOpt).Show();
 
                     // Standard-Pushinställningar aktiveras om alla pushinställningar är inaktiva innan pushning.
-                    if (!Preferences.Get(Constants.Preferences.FireProhibitionPushNotification, true) &&
-                        !Preferences.Get(Constants.Preferences.FireRiskWeighedPushNotification, true) &&
-                        !Preferences.Get(Constants.Preferences.FWIDailyPushNotification, false) &&
-                        !Preferences.Get(Constants.Preferences.GrassFireRiskPushNotification, false))
+                    if (!Preferences.Get(Constants.Preferences.FireProhibitionPushNotification, Constants.DefaultValues.FireProhibitionPushNotification) &&
+                        !Preferences.Get(Constants.Preferences.FireRiskWeighedPushNotification, Constants.DefaultValues.FireRiskWeighedPushNotification) &&
+                        !Preferences.Get(Constants.Preferences.FWIDailyPushNotification, Constants.DefaultValues.FWIDailyPushNotification) &&
+                        !Preferences.Get(Constants.Preferences.GrassFireRiskPushNotification, Constants.DefaultValues.GrassFireRiskPushNotification))
                     {
-                        Preferences.Set(Constants.Preferences.FireProhibitionPushNotification, true);
-                        Preferences.Set(Constants.Preferences.FireRiskWeighedPushNotification, true);
-                        Preferences.Set(Constants.Preferences.FWIDailyPushNotification, false);
-                        Preferences.Set(Constants.Preferences.GrassFireRiskPushNotification, false);
+                        Preferences.Set(Constants.Preferences.FireProhibitionPushNotification, Constants.DefaultValues.FireProhibitionPushNotification);
+                        Preferences.Set(Constants.Preferences.FireRiskWeighedPushNotification, Constants.DefaultValues.FireRiskWeighedPushNotification);
+                        Preferences.Set(Constants.Preferences.FWIDailyPushNotification, Constants.DefaultValues.FWIDailyPushNotification);
+                        Preferences.Set(Constants.Preferences.GrassFireRiskPushNotification, Constants.DefaultValues.GrassFireRiskPushNotification);
                     }
                 }
                 else

@@ -276,10 +276,10 @@ namespace BrasaNix.ViewModels
 
                 // Push is turned on if any notification preference is on; the defaults are true
                 // for the first two and false for the last two.
-                if (Preferences.Get(Constants.Preferences.FireProhibitionPushNotification, true) ||
-                    Preferences.Get(Constants.Preferences.FireRiskWeighedPushNotification, true) ||
-                    Preferences.Get(Constants.Preferences.FWIDailyPushNotification, false) ||
-                    Preferences.Get(Constants.Preferences.GrassFireRiskPushNotification, false))
+                if (Preferences.Get(Constants.Preferences.FireProhibitionPushNotification, Constants.DefaultValues.FireProhibitionPushNotification) ||
+                    Preferences.Get(Constants.Preferences.FireRiskWeighedPushNotification, Constants.DefaultValues.FireRiskWeighedPushNotification) ||
+                    Preferences.Get(Constants.Preferences.FWIDailyPushNotification, Constants.DefaultValues.FWIDailyPushNotification) ||
+                    Preferences.Get(Constants.Preferences.GrassFireRiskPushNotification, Constants.DefaultValues.GrassFireRiskPushNotification))
                 {
                     f.IsPushActive = true;
                 }

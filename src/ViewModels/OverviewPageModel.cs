@@ -506,10 +506,10 @@ public class OverviewPageModel : BaseViewModel, IRecipient<ChangedLanguageMessag
 
                     // The defaults here have to match the settings page defaults. Fire ban and
                     // weighed risk count as on when unset, FWI and grass as off.
-                    if(Preferences.Get(Constants.Preferences.FireProhibitionPushNotification, true)
-                        || Preferences.Get(Constants.Preferences.FireRiskWeighedPushNotification, true)
-                        || Preferences.Get(Constants.Preferences.FWIDailyPushNotification, false)
-                        || Preferences.Get(Constants.Preferences.GrassFireRiskPushNotification, false)
+                    if(Preferences.Get(Constants.Preferences.FireProhibitionPushNotification, Constants.DefaultValues.FireProhibitionPushNotification)
+                        || Preferences.Get(Constants.Preferences.FireRiskWeighedPushNotification, Constants.DefaultValues.FireRiskWeighedPushNotification)
+                        || Preferences.Get(Constants.Preferences.FWIDailyPushNotification, Constants.DefaultValues.FWIDailyPushNotification)
+                        || Preferences.Get(Constants.Preferences.GrassFireRiskPushNotification, Constants.DefaultValues.GrassFireRiskPushNotification)
                     )
                     {
                         favorite.IsPushActive = true;
