@@ -88,7 +88,7 @@ public class OverviewPageModel : BaseViewModel, IRecipient<ChangedLanguageMessag
             {
                 // A risk index of -1 tells listeners that no risk is known because there is
                 // neither a place nor permission.
-                WeakReferenceMessenger.Default.Send(new ChangedCurrentRiskMessage(-1));
+                WeakReferenceMessenger.Default.Send(new ChangedCurrentRiskMessage(Constants.RiskLevel.Error));
             }
         }
         else
@@ -314,7 +314,7 @@ public class OverviewPageModel : BaseViewModel, IRecipient<ChangedLanguageMessag
 
             // -1 is kept for the no-location case sent from PageAppearing, so a real response with
             // -1 is shown as index 0 instead.
-            if (CurrentRisk.Forecast.RiskIndex == -1)
+            if (CurrentRisk.Forecast.RiskIndex == Constants.RiskLevel.Error)
             {
                 CurrentRisk.Forecast.RiskIndex = 0;
             }
