@@ -8,7 +8,7 @@ namespace BrasaNix.ViewModels
 {
     public class AboutPageModel : BaseViewModel
     {
-        private readonly IExternalInteractionService externalNavigationService;
+        private readonly IExternalInteractionService externalInteractionService;
 
         /// <summary>
         /// Each read of this property builds a new Command, so bindings that read it twice get
@@ -25,9 +25,9 @@ namespace BrasaNix.ViewModels
             }
         }
 
-        public AboutPageModel(IExternalInteractionService externalNavigationService) : base()
+        public AboutPageModel(IExternalInteractionService externalInteractionService) : base()
         {
-            this.externalNavigationService = externalNavigationService;
+            this.externalInteractionService = externalInteractionService;
         }
 
         public override void PageAppearing()
@@ -53,7 +53,7 @@ namespace BrasaNix.ViewModels
 
         async Task OpenAboutLinkAsync()
         {
-            await externalNavigationService.OpenURI(AppResources.more_about_app_link);
+            await externalInteractionService.OpenURI(AppResources.more_about_app_link);
         }
     }
 }

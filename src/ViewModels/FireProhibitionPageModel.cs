@@ -11,7 +11,7 @@ namespace BrasaNix.ViewModels
     {
         private readonly INavigationService navigationService;
         private readonly IWebService webservice;
-        private readonly IExternalInteractionService externalNavigationService;
+        private readonly IExternalInteractionService externalInteractionService;
 
         private FireProhibition fireProhibition;
         private List<FireProhibitionStatusExplanation> fireProhibitionStatusExplanations;
@@ -50,11 +50,11 @@ namespace BrasaNix.ViewModels
         public IPlace Place => ModelLocator.FireProhibitionModel;
 
         public FireProhibitionPageModel(INavigationService navigationService, IWebService webservice,
-            IExternalInteractionService externalNavigationService)
+            IExternalInteractionService externalInteractionService)
         {
             this.navigationService = navigationService;
             this.webservice = webservice;
-            this.externalNavigationService = externalNavigationService;
+            this.externalInteractionService = externalInteractionService;
         }
 
         /// <summary>
@@ -70,7 +70,7 @@ namespace BrasaNix.ViewModels
 
         async Task OpenLinkAsync(string uri)
         {
-            await externalNavigationService.OpenURI(uri);
+            await externalInteractionService.OpenURI(uri);
         }
 
         async Task GetFireProhibitionAsync()
