@@ -337,7 +337,7 @@ public class MapPageModel : BaseViewModel
 
     private void RemoveExistingFavoritesOnMap()
     {
-        foreach (var pin in Map.Pins.Where(x => x.Tag is FavoriteMapPin).Select(x => x).ToList())
+        foreach (var pin in Map.Pins.Where(x => x.Tag is FavoriteMapPin).ToList())
         {
             Map.Pins.Remove(pin);
         }
@@ -472,8 +472,7 @@ public class MapPageModel : BaseViewModel
     {
         if (await locationService.HasUserGivenLocationPermission())
         {
-            (bool, Microsoft.Maui.Devices.Sensors.Location) result = await locationService.GeoLocationRequest();
-            var (succeeded, location) = result;
+            var (succeeded, location) = await locationService.GeoLocationRequest();
             if (succeeded)
             {
                 zoomLevel = 5;
@@ -520,7 +519,7 @@ public class MapPageModel : BaseViewModel
 
         // Untagged pins are tap markers. Only one is kept so GetMarkerLocation finds the latest
         // tap.
-        foreach (var pin in Map.Pins.Where(x => x.Tag is null).Select(x => x).ToList())
+        foreach (var pin in Map.Pins.Where(x => x.Tag is null).ToList())
         {
             Map.Pins.Remove(pin);
         }
@@ -539,8 +538,8 @@ public class MapPageModel : BaseViewModel
             Task.Run(async () =>
             {
                 var reverseGeocodedLocation = await locationService.ReverseGeoCodeLocation(e.Point.Latitude, e.Point.Longitude);
-                var results = new Place(reverseGeocodedLocation.Title, reverseGeocodedLocation.PlaceId);
-                await recentSearchService.AddToRecentSearch(results);
+                var place = new Place(reverseGeocodedLocation.Title, reverseGeocodedLocation.PlaceId);
+                await recentSearchService.AddToRecentSearch(place);
             });
         }
 
@@ -588,9 +587,9 @@ public class MapPageModel : BaseViewModel
     {
         // The bang operator assumes a tap marker exists. If none is present this throws a
         // NullReferenceException.
-        var notUserMarker = Map.Pins.Where(x => x.Tag is null).Select(x => x).ToList().FirstOrDefault();
-        var lat = notUserMarker!.Position.Latitude;
-        var lon = notUserMarker.Position.Longitude;
+        var tapMarker = Map.Pins.Where(x => x.Tag is null).ToList().FirstOrDefault();
+        var lat = tapMarker!.Position.Latitude;
+        var lon = tapMarker.Position.Longitude;
         var location = new Microsoft.Maui.Devices.Sensors.Location(lat, lon);
         return location;
     }
@@ -671,7 +670,6 @@ public class MapPageModel : BaseViewModel
 
         foreach (var overlayForDay in OverlayList)
         {
-            DateTime.Parse(overlayForDay.Date);
             if (DateTime.Parse(overlayForDay.Date) == CurrentDate.Date)
             {
                 overlayToLoad = overlayForDay;

@@ -168,7 +168,7 @@ namespace BrasaNix.ViewModels
             AutomationHelpText = $"{model.Title}. {model.Text}";
             
             // With five slides and Position 2 this reads "Sida 3 av 5".
-            IndicatorHelpText = $"Sida {Position + 1} av {Items.Count.ToString()}";
+            IndicatorHelpText = $"Sida {Position + 1} av {Items.Count}";
         }
 
         private bool LastPositionReached()
