@@ -92,14 +92,14 @@ public class ActivityExplanationPageModel : BaseCollectionViewModel<ActivityExpl
         // whose index ends up in count. For example, if the barbecue row is at index 3, it is
         // moved to index 0 and the heading stays on the old first row, which is now at index 1.
         bool barbecueFound = false;
-        foreach (var item2 in itemsModel)
+        foreach (var modelItem in itemsModel)
         {
             if (count == 0)
-                item2.TitleTwo = AppResources.activity_informative_headings;
+                modelItem.TitleTwo = AppResources.activity_informative_headings;
 
             // Title is matched against the translated text, so a title in another language, or one
             // that differs slightly, is not moved.
-            if (item2.Title.Equals(AppResources.activity_barbecue_text))
+            if (modelItem.Title.Equals(AppResources.activity_barbecue_text))
             {
                 barbecueFound = true;
                 break;

@@ -90,12 +90,12 @@ public class HowItsDonePageModel : BaseCollectionViewModel<HowItsDoneModel>
         // and the row is moved to the top. The first row keeps the section heading and ends up
         // second after the move.
         bool barbecueFound = false;
-        foreach (var item2 in itemsModel)
+        foreach (var modelItem in itemsModel)
         {
             if (count == 0)
-                item2.TitleTwo = AppResources.how_its_done_informative_headings;
+                modelItem.TitleTwo = AppResources.how_its_done_informative_headings;
 
-            if (item2.Title.Equals(AppResources.how_its_done_barbecue))
+            if (modelItem.Title.Equals(AppResources.how_its_done_barbecue))
             {
                 barbecueFound = true;
                 break;
