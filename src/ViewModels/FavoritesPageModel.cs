@@ -158,11 +158,11 @@ namespace BrasaNix.ViewModels
 
             foreach (IFavorite favorite in favorites)
             {
-                // The suffix is built as the risk path, then the language part, then latitude,
+                // The endpoint is built as the risk path, then the language part, then latitude,
                 // "/", longitude.
-                string urlSuffix = Constants.API.CurrentRisk + webservice.LanguageSuffix() + favorite.LatitudeString + "/" + favorite.LongitudeString;
+                string currentRiskEndpoint = Constants.API.CurrentRisk + webservice.LanguageSuffix() + favorite.LatitudeString + "/" + favorite.LongitudeString;
 
-                PeriodForecastModel favoriteDto = await webservice.FetchObject<PeriodForecastModel>(urlSuffix);
+                PeriodForecastModel favoriteDto = await webservice.FetchObject<PeriodForecastModel>(currentRiskEndpoint);
 
                 var favoritePresentationModel = new FavoritePresentationModel(favorite, favoriteDto);
                 favoritePresentationModels.Add(favoritePresentationModel);

@@ -240,21 +240,21 @@ namespace BrasaNix.ViewModels
 
         private async Task OnAddFavoriteTapped()
         {
-            string place = "";
+            string placeDescription = "";
             // Joined with ", " only when both Title and PostalTown are present; otherwise
             // whichever exists is used on its own.
             if (!string.IsNullOrEmpty(CurrentPlace.Title) && !string.IsNullOrEmpty(CurrentPlace.PostalTown))
             {
-                place = $"{CurrentPlace.Title}, {CurrentPlace.PostalTown}";
+                placeDescription = $"{CurrentPlace.Title}, {CurrentPlace.PostalTown}";
             }
             else
             {
-                place = $"{CurrentPlace.Title}{CurrentPlace.PostalTown}";
+                placeDescription = $"{CurrentPlace.Title}{CurrentPlace.PostalTown}";
             }
 
             // Example: Title "Park", PostalTown "Umeå" gives "Park, Umeå | " followed by the
             // translated county.
-            string suggestedName = $"{place} | { LocaleHelper.GetTranslatedCounty(CurrentPlace.County)}";
+            string suggestedName = $"{placeDescription} | { LocaleHelper.GetTranslatedCounty(CurrentPlace.County)}";
             string input = await Shell.Current.DisplayPromptAsync(AppResources.save_favorite,
                     AppResources.name_favorite, AppResources.save, AppResources.abort, suggestedName);
 

@@ -106,9 +106,9 @@ namespace BrasaNix.ViewModels
             // Captures the current screen as PNG at quality 100 before it is saved for sharing.
             Stream screenshot =
                 await (await Screenshot.CaptureAsync()).OpenReadAsync(ScreenshotFormat.Png, 100);
-            var res = platformService.SavePicture(screenshot);
+            var picturePath = platformService.SavePicture(screenshot);
 
-            await externalInteractionService.ShareOnSocialMedia(res);
+            await externalInteractionService.ShareOnSocialMedia(picturePath);
         }
 
         private async Task HourlyForecastTapped()

@@ -192,9 +192,9 @@ public class SearchPageModel : BaseCollectionViewModel<TitleSection<object>>
                 var details = await _locationService.ReverseGeocodeMyPosition();
                 if (details is not null)
                 {
-                    var googlePlaceDetails = new Place(details.Title, details.PlaceId);
+                    var positionPlace = new Place(details.Title, details.PlaceId);
                     // An empty token, because this lookup is not part of an autocomplete session.
-                    await _recentSearchService.AddToRecentSearch(googlePlaceDetails, "");
+                    await _recentSearchService.AddToRecentSearch(positionPlace, "");
                     selectedObject = details;
                 }
                 break;
