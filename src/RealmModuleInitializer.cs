@@ -1,13 +1,3 @@
-namespace PropertyChanged
-{
-    /// <summary>
-    /// Local marker attribute in the PropertyChanged namespace, which that weaver looks up by name.
-    /// </summary>
-    internal sealed class DoNotNotifyAttribute : System.Attribute
-    {
-    }
-}
-
 /// <summary>
 /// Registers the Realm model types as the default schema.
 /// </summary>
