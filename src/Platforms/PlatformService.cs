@@ -24,7 +24,7 @@ public class PlatformService : IPlatformService
         {
             var activity = context as global::Android.App.Activity;
             // With no focused view the token is null.
-            IBinder token = (context as global::Android.App.Activity)?.CurrentFocus?.WindowToken;
+            IBinder token = activity.CurrentFocus?.WindowToken;
             inputMethodManager.HideSoftInputFromWindow(token, global::Android.Views.InputMethods.HideSoftInputFlags.None);
             activity.Window.DecorView.ClearFocus();
         }
@@ -70,8 +70,7 @@ public class PlatformService : IPlatformService
             {
                 data.ReadExactly(bytes, 0, (int)data.Length);
             }
-            int length = bytes.Length;
-            fs.Write(bytes, 0, length);
+            fs.Write(bytes, 0, bytes.Length);
         }
 
         return filePath;
