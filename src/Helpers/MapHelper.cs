@@ -17,8 +17,7 @@ public static class MapHelper
         try
         {
             using WebClient client = new WebClient();
-            byte[] imageBytes = null;
-            imageBytes ??= await client.DownloadDataTaskAsync(url);
+            byte[] imageBytes = await client.DownloadDataTaskAsync(url);
             if (imageBytes != null)
             {
                 mapOverlayImage = BitmapDescriptorFactory.FromStream(new MemoryStream(imageBytes));
