@@ -104,10 +104,10 @@ namespace BrasaNix.Services
 
         public async Task<bool> HasUserGivenLocationPermission()
         {
-            var lacationServiceEnabled = IsLocationServicesEnabled();
+            var locationServicesEnabled = IsLocationServicesEnabled();
             var status = await Permissions.CheckStatusAsync<Permissions.LocationWhenInUse>();
 
-            return lacationServiceEnabled && status == PermissionStatus.Granted;
+            return locationServicesEnabled && status == PermissionStatus.Granted;
         }
 
         private static bool IsLocationServicesEnabled()
