@@ -56,7 +56,7 @@ public class PushNotificationFirebaseMessagingService : FirebaseMessagingService
 
     // Each shown message gets the next id, so later notifications do not replace earlier ones; the
     // count restarts when the service instance is recreated.
-    private int _notId = 150000;
+    private int _notificationId = 150000;
 
     public override void OnMessageReceived(RemoteMessage remoteMessage)
     {
@@ -72,7 +72,7 @@ public class PushNotificationFirebaseMessagingService : FirebaseMessagingService
 
         var request = new NotificationRequest
         {
-            NotificationId = _notId,
+            NotificationId = _notificationId,
             Title = message?.Title,
             Description = message?.Body,
             Android =
@@ -85,6 +85,6 @@ public class PushNotificationFirebaseMessagingService : FirebaseMessagingService
         // unchanged.
         await LocalNotificationCenter.Current.Show(request);
 
-        _notId++;
+        _notificationId++;
     }
 }
