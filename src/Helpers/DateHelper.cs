@@ -26,35 +26,34 @@ namespace BrasaNix.Helpers
 
         public static string GetHourlyTitleDate(string str)
         {
-            var weekDayShortmonth = string.Empty;
-            weekDayShortmonth = DateTime.ParseExact(str, "yyyy-MM-dd'T'HH:mm:ss",
+            var weekDayShortmonth = DateTime.ParseExact(str, "yyyy-MM-dd'T'HH:mm:ss",
                 CultureInfo.InvariantCulture)
                 .ToString("ddd dd MMM", CultureInfo.CurrentUICulture);
 
             return char.ToUpper(weekDayShortmonth[0]) + weekDayShortmonth.Substring(1); //big first letter
         }
 
-        public static string GetStringForDatePeriod(PeriodForecastModel obj)
+        public static string GetStringForDatePeriod(PeriodForecastModel period)
         {
-            var startDate = DateTime.ParseExact(obj.StartDate, "yyyy-MM-dd'T'HH:mm:ss", CultureInfo.InvariantCulture);
+            var startDate = DateTime.ParseExact(period.StartDate, "yyyy-MM-dd'T'HH:mm:ss", CultureInfo.InvariantCulture);
             // Only the hours are used and the minutes are dropped. 08:30 to 14:00 gives '08-14',
             // or 'kl. 08-14' in Swedish.
-            string str1 = startDate.Hour.ToString("00");
+            string startHour = startDate.Hour.ToString("00");
 
-            var endDate = DateTime.ParseExact(obj.EndDate, "yyyy-MM-dd'T'HH:mm:ss", CultureInfo.InvariantCulture);
-            string str2 = endDate.Hour.ToString("00");
+            var endDate = DateTime.ParseExact(period.EndDate, "yyyy-MM-dd'T'HH:mm:ss", CultureInfo.InvariantCulture);
+            string endHour = endDate.Hour.ToString("00");
             // Lowercase 'kl.' here; GetStringHoursFromDateTime uses 'Kl.'.
-            return (LocaleHelper.CurrentLanguageIsSwedish() ? "kl. " : "") + str1 + "-" + str2;
+            return (LocaleHelper.CurrentLanguageIsSwedish() ? "kl. " : "") + startHour + "-" + endHour;
         }
 
         public static string GetShortDateString(string dateString, bool ignoreToday = false, bool addOneDay = false)
         {
-            var date1 = DateTime.ParseExact(dateString, "yyyy-MM-dd'T'HH:mm:ss", CultureInfo.InvariantCulture);
+            var date = DateTime.ParseExact(dateString, "yyyy-MM-dd'T'HH:mm:ss", CultureInfo.InvariantCulture);
 
             // addOneDay is checked first, so it never returns the today text.
             if (addOneDay)
             {
-                var dateNext = date1.AddDays(1);
+                var dateNext = date.AddDays(1);
                 // Removes the periods some cultures add to abbreviated day and month names.
                 var str = dateNext.ToString("ddd dd MMM", CultureInfo.CurrentUICulture).Replace(".", "");
 
@@ -65,13 +64,13 @@ namespace BrasaNix.Helpers
 
             // Compared with the device's local date. ignoreToday forces the formatted date even
             // for today.
-            if (date1.Date == DateTime.Now.Date && !ignoreToday)
+            if (date.Date == DateTime.Now.Date && !ignoreToday)
             {
                 //display Today
                 return AppResources.today;
             }
 
-            var shortDateString = date1.ToString("ddd dd MMM", CultureInfo.CurrentUICulture).Replace(".", "");
+            var shortDateString = date.ToString("ddd dd MMM", CultureInfo.CurrentUICulture).Replace(".", "");
 
             //big first letter
             return Char.ToUpper(shortDateString[0]) + shortDateString.Substring(1);
