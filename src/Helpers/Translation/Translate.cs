@@ -8,16 +8,16 @@ namespace BrasaNix.Helpers.Translation;
 [ContentProperty(nameof(Text))]
 public class Translate : IMarkupExtension
 {
-    private readonly CultureInfo ci;
+    private readonly CultureInfo culture;
     const string ResourceId = "BrasaNix.Resources.Translations.AppResources";
 
     public Translate()
     {
-        // On other platforms ci stays null, and the resource lookup then falls back to the current
+        // On other platforms culture stays null, and the resource lookup then falls back to the current
         // UI culture.
         if (DeviceInfo.Current.Platform == DevicePlatform.Android || DeviceInfo.Current.Platform == DevicePlatform.iOS)
         {
-            ci = CultureInfo.CurrentUICulture;
+            culture = CultureInfo.CurrentUICulture;
         }
     }
 
@@ -36,6 +36,6 @@ public class Translate : IMarkupExtension
         Assembly assembly = Assembly.GetExecutingAssembly();
         var resmgr = new ResourceManager(ResourceId, assembly);
 
-        return resmgr.GetString(Text, ci);
+        return resmgr.GetString(Text, culture);
     }
 }
