@@ -76,8 +76,8 @@ public static class HtmlHelper
             {
                 var dl = htmlDoc.DocumentNode.ChildNodes
                     .FirstOrDefault(x => x.Name == "dl");
-                var ddType = dl?.ChildNodes?.FirstOrDefault(x => x.Name == "dt")?.GetDataAttributes()?.FirstOrDefault(x => x.Name.StartsWith("data-"))?.Name;
-                return (true, ddType);
+                var dataType = dl?.ChildNodes?.FirstOrDefault(x => x.Name == "dt")?.GetDataAttributes()?.FirstOrDefault(x => x.Name.StartsWith("data-"))?.Name;
+                return (true, dataType);
             }
             return (false, "");
         }
