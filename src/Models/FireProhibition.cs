@@ -58,9 +58,7 @@ namespace BrasaNix.Models
 
             // Each date is formatted when it parses and keeps its own fallback otherwise.
             // Parsing follows the current culture.
-            var success = DateTime.TryParse(startDateAsString, out var startDateAsDateTime);
-
-            if (success)
+            if (DateTime.TryParse(startDateAsString, out var startDateAsDateTime))
             {
                 // Day, full month name and four-digit year, in the UI language.
                 StartDate = startDateAsDateTime.ToString("d MMMM yyyy", CultureInfo.CurrentUICulture);
