@@ -154,8 +154,8 @@ namespace BrasaNix.Services
         bool RecentSearchExist(string placeId)
         {
             var realm = Realm.GetInstance();
-            var itemWithSameName = realm.All<RecentSearch>().Any(p => p.PlaceId == placeId);
-            return itemWithSameName;
+            var exist = realm.All<RecentSearch>().Any(p => p.PlaceId == placeId);
+            return exist;
         }
 
         /// <summary>
