@@ -44,7 +44,7 @@ public class RiskLevelToTextConverter : IValueConverter
         var scale = parameter == null ? 1 : System.Convert.ToInt32(parameter, CultureInfo.InvariantCulture);
         return scale switch
         {
-            2 => RiskLevelTextHelper.GetRiskTextTwo(level),
+            2 => RiskLevelTextHelper.GetRiskTextForest(level),
             3 => RiskLevelTextHelper.GetRiskTextFuel(level),
             4 => RiskLevelTextHelper.GetRiskTextGrass(level),
             5 => RiskLevelTextHelper.GetRiskTextGrassImg(level),

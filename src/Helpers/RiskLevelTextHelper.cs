@@ -31,7 +31,7 @@ public static class RiskLevelTextHelper
         }
     }
 
-    public static string GetRiskTextTwo(int val)
+    public static string GetRiskTextForest(int val)
     {
         switch (val)
         {
