@@ -44,7 +44,7 @@ namespace BrasaNix.Services
             await Map.OpenAsync(location);
         }
 
-        public async Task OpenInstragramLinkAsync()
+        public async Task OpenInstagramLinkAsync()
         {
             var applink = "instagram://user?username=safetyaccount";
             var weblink = "https://www.instagram.com/safetyaccount/";

@@ -15,7 +15,7 @@ namespace BrasaNix.Services
         Task OpenMapsAsync(Location location);
         Task OpenYoutubeAsync(string videoId);
         Task OpenFacebookLinkAsync();
-        Task OpenInstragramLinkAsync();
+        Task OpenInstagramLinkAsync();
         Task OpenTwitterLinkAsync();
         Task OpenURI(string uri);
         Task OpenStoreAsync();
