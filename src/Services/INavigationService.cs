@@ -12,7 +12,7 @@ namespace BrasaNix.Services
         /// <summary>
         /// The optional value is passed with the route as a query string.
         /// </summary>
-        Task NavigateToAsync(Route route, string queryStringOne = "");
+        Task NavigateToAsync(Route route, string query = "");
         Task PresentModalAsync(Page page);
         Task PushAsync(Page page);
         Task PopPopupAsync();
