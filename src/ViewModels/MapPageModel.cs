@@ -556,7 +556,7 @@ public class MapPageModel : BaseViewModel
     private async Task GetDailyForecastAsync()
     {
         var pinLocation = GetMarkerLocation();
-        string url = $"{Constants.API.DailyForecast}{webService.LanguageSuffix()}{pinLocation.Latitude.ToStringWithPeriodSeperator()}/{pinLocation.Longitude.ToStringWithPeriodSeperator()}";
+        string url = $"{Constants.API.DailyForecast}{webService.LanguageSuffix()}{pinLocation.Latitude.ToStringWithPeriodSeparator()}/{pinLocation.Longitude.ToStringWithPeriodSeparator()}";
         var riskForecastModels = await webService.FetchList<RiskForecastModel>(url);
         foreach (var riskForecast in riskForecastModels)
         {
@@ -572,7 +572,7 @@ public class MapPageModel : BaseViewModel
     private async void GetForeCastNow()
     {
         var pinLocation = GetMarkerLocation();
-        string url = $"{Constants.API.DailyForecast}{webService.LanguageSuffix()}{pinLocation.Latitude.ToStringWithPeriodSeperator()}/{pinLocation.Longitude.ToStringWithPeriodSeperator()}";
+        string url = $"{Constants.API.DailyForecast}{webService.LanguageSuffix()}{pinLocation.Latitude.ToStringWithPeriodSeparator()}/{pinLocation.Longitude.ToStringWithPeriodSeparator()}";
         var riskForecastModels = await webService.FetchList<RiskForecastModel>(url);
         foreach (var riskForecast in riskForecastModels)
         {
