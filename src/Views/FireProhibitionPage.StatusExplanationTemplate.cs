@@ -5,9 +5,9 @@ namespace BrasaNix.Views
 {
 	public partial class FireProhibitionPage : global::BrasaNix.BaseContentPage
 	{
-		private object LoadStatusExplanationTemplate() => new eb { parentValues = new object[] { this } }.LoadDataTemplate();
+		private object LoadStatusExplanationTemplate() => new StatusExplanationTemplate { parentValues = new object[] { this } }.LoadDataTemplate();
 
-		private sealed partial class eb
+		private sealed partial class StatusExplanationTemplate
 		{
 			internal object[] parentValues;
 

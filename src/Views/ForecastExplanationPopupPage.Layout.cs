@@ -17,7 +17,6 @@ public partial class ForecastExplanationPopupPage
 	/// Builds the popup in code; static resources resolve from page resources first, then
 	/// application resources, throwing if neither has the key.
 	/// </summary>
-	[global::System.CodeDom.Compiler.GeneratedCode("Microsoft.Maui.Controls.SourceGen", "1.0.0.0")]
 	[global::System.Diagnostics.CodeAnalysis.MemberNotNull("ThisPage")]
 	private void InitializeComponent()
 	{
