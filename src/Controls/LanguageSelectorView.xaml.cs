@@ -13,18 +13,18 @@ public partial class LanguageSelectorView : ContentView
 	/// Set only while the constructor applies the stored language, so the CheckedChanged events
 	/// raised by setting IsChecked there do not rebuild the shell or send the message.
 	/// </summary>
-	private bool IsPageOpened;
+	private bool _isApplyingStoredLanguage;
 
     public LanguageSelectorView ()
 	{
 		InitializeComponent();
 
-		IsPageOpened = true;
+		_isApplyingStoredLanguage = true;
 
         string current = Preferences.Get(Constants.Preferences.AppLanguage, "none");
 		SetLanguageAndCultureSettings(current);
 
-		IsPageOpened = false;
+		_isApplyingStoredLanguage = false;
     }
 
 	private void SetLanguageAndCultureSettings(string current)
@@ -53,7 +53,7 @@ public partial class LanguageSelectorView : ContentView
 	{
         var button = sender as RadioButton;
 		// Both buttons raise CheckedChanged on a switch; only the newly checked one acts.
-		if (!button.IsChecked || IsPageOpened)
+		if (!button.IsChecked || _isApplyingStoredLanguage)
 			return;
 
         SetLanguageAndCultureSettings(button.Value.ToString());
