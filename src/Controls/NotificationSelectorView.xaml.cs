@@ -9,12 +9,12 @@ public partial class NotificationSelectorView
     public NotificationSelectorView()
     {
         InitializeComponent();
-        holidaySwitch.IsToggled = Preferences.Get(Constants.Preferences.LocalNotification, true);
-        fireProhibitionSwitch.IsToggled = Preferences.Get(Constants.Preferences.FireProhibitionPushNotification, true);
-        fireRiskWeighedSwitch.IsToggled = Preferences.Get(Constants.Preferences.FireRiskWeighedPushNotification, true);
-        fwiDailySwitch.IsToggled = Preferences.Get(Constants.Preferences.FWIDailyPushNotification, false);
-        grassFireRiskSwitch.IsToggled = Preferences.Get(Constants.Preferences.GrassFireRiskPushNotification, false);
-        thresholdSlider.Value = Preferences.Get(Constants.Preferences.FireRiskIndexThresholdPushNotification, 4);
+        holidaySwitch.IsToggled = Preferences.Get(Constants.Preferences.LocalNotification, Constants.DefaultValues.HolidayLocalNotification);
+        fireProhibitionSwitch.IsToggled = Preferences.Get(Constants.Preferences.FireProhibitionPushNotification, Constants.DefaultValues.FireProhibitionPushNotification);
+        fireRiskWeighedSwitch.IsToggled = Preferences.Get(Constants.Preferences.FireRiskWeighedPushNotification, Constants.DefaultValues.FireRiskWeighedPushNotification);
+        fwiDailySwitch.IsToggled = Preferences.Get(Constants.Preferences.FWIDailyPushNotification, Constants.DefaultValues.FWIDailyPushNotification);
+        grassFireRiskSwitch.IsToggled = Preferences.Get(Constants.Preferences.GrassFireRiskPushNotification, Constants.DefaultValues.GrassFireRiskPushNotification);
+        thresholdSlider.Value = Preferences.Get(Constants.Preferences.FireRiskIndexThresholdPushNotification, Constants.DefaultValues.FireRiskIndexThresholdPushNotification);
         // Setting IsToggled or Value above fires the change handlers. Until this flag is set they
         // skip saving and push registration, so loading stored choices never writes them back or
         // re-registers.

@@ -24,7 +24,7 @@ public class NumberToColorConverter : IValueConverter
 public class RiskLevelToColorConverter : IValueConverter
 {
     public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
-        => Color.FromArgb(ColorHelper.GetColorForRiskIndex(value is int index ? index : -1));
+        => Color.FromArgb(ColorHelper.GetColorForRiskIndex(value is int index ? index : Constants.RiskLevel.Error));
 
     public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         => throw new NotImplementedException();

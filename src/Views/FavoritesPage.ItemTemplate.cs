@@ -242,7 +242,7 @@ public partial class FavoritesPage : BaseContentPage
 		overviewLink.SetValue(LinkView.TitleProperty, AppResources.show_in_overview);
 		overviewLink.SetBinding(LinkView.CommandProperty, new Binding("BindingContext.OnFavoriteTappedCommand", source: this));
 		overviewLink.SetBinding(LinkView.CommandParameterProperty, new Binding("."));
-		overviewLink.SetValue(LinkView.IconNameProperty, "arrow_right");
+		overviewLink.SetValue(LinkView.IconNameProperty, Constants.Icons.RightArrow);
 		linkContainer.Content = overviewLink;
 		cardContent.Children.Add(linkContainer);
 

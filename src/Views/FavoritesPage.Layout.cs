@@ -68,7 +68,7 @@ public partial class FavoritesPage : BaseContentPage
         settingsLink.SetValue(LinkView.TitleProperty, AppResources.favorites_header_link);
         settingsLink.SetBinding(LinkView.CommandProperty, new Binding("BindingContext.OpenSettingsLinkCommand", source: this));
         settingsLink.ForegroundColor = FindResource<Color>("BlackColorString");
-        settingsLink.SetValue(LinkView.IconNameProperty, "arrow_right");
+        settingsLink.SetValue(LinkView.IconNameProperty, Constants.Icons.RightArrow);
         headerLayout.Children.Add(settingsLink);
 
         var sortGrid = new Grid

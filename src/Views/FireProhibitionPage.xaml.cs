@@ -178,7 +178,7 @@ public partial class FireProhibitionPage : BaseContentPage
 		mapServiceLink.SetValue(LinkView.TitleProperty, AppResources.fire_prohibition_map_service);
 		mapServiceLink.SetBinding(LinkView.CommandProperty, new Binding("BindingContext.OpenLinkCommand", source: this));
 		mapServiceLink.SetBinding(LinkView.CommandParameterProperty, "CountyAdmin");
-		mapServiceLink.SetValue(LinkView.IconNameProperty, "open_external");
+		mapServiceLink.SetValue(LinkView.IconNameProperty, Constants.Icons.OpenExternal);
 
 		var municipalityLink = new LinkView
 		{
@@ -187,7 +187,7 @@ public partial class FireProhibitionPage : BaseContentPage
 		municipalityLink.SetValue(LinkView.TitleProperty, AppResources.fire_progibition_municipality_webpage_label);
 		municipalityLink.SetBinding(LinkView.CommandProperty, new Binding("BindingContext.OpenLinkCommand", source: this));
 		municipalityLink.SetBinding(LinkView.CommandParameterProperty, "URI");
-		municipalityLink.SetValue(LinkView.IconNameProperty, "open_external");
+		municipalityLink.SetValue(LinkView.IconNameProperty, Constants.Icons.OpenExternal);
 		municipalityLink.SetBinding(IsVisibleProperty, new Binding("URI", converter: GetResource<IValueConverter>("NullVisibilityConverter")));
 
 		var linksLayout = new StackLayout
