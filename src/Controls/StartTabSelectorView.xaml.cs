@@ -48,7 +48,7 @@ public partial class StartTabSelectorView
             {
                 // The facts and more tabs are left out of the choices; the picker's SelectedItem
                 // binding reads and writes Selected.
-                picker.ItemsSource = new List<ShellSection>(tabBar.Items.Where(x => x.Route != Constants.Routes.FactsTab && x.Route != Constants.Routes.MoreTab).Select(x => x));
+                picker.ItemsSource = tabBar.Items.Where(x => x.Route != Constants.Routes.FactsTab && x.Route != Constants.Routes.MoreTab).ToList();
 
                 var startTabRoute = Preferences.Get(PreferenceKey, null);
 

@@ -1,5 +1,3 @@
-using BrasaNix.ViewModels;
-
 namespace BrasaNix.Views;
 
 public partial class FavoritesPage : BaseContentPage
@@ -12,13 +10,6 @@ public partial class FavoritesPage : BaseContentPage
 
         Shell.SetNavBarIsVisible(this, false);
         sortOrderPicker.IsVisible = false;
-    }
-
-    protected override void OnBindingContextChanged()
-    {
-        base.OnBindingContextChanged();
-
-        _ = BindingContext as FavoritesPageModel;
     }
 
     private void OnButtonClicked(object sender, EventArgs e)
