@@ -74,8 +74,7 @@ public partial class AppShell : Shell
                 var startTabPage = tabBar.Items.FirstOrDefault(x => x?.Route == startTabRoute);
                 if (startTabPage != null)
                 {
-                    // An item that is not a ShellSection yields null here.
-                    tabBar.CurrentItem = startTabPage as ShellSection;
+                    tabBar.CurrentItem = startTabPage;
                 }
             }
         }
